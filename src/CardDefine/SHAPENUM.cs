@@ -1,0 +1,21 @@
+/*
+ * Suit values rank spades 4 down to clubs 1, under plural and singular names.
+ */
+namespace CardDefine
+{
+	public enum Shape
+	{
+		spades = 4,
+		hearts = 3,
+		diamonds = 2,
+		clubs = 1
+	}
+
+	public enum ShapeSingle
+	{
+		spade = 4,
+		heart = 3,
+		diamond = 2,
+		club = 1
+	}
+}

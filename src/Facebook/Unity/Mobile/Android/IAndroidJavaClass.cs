@@ -1,0 +1,12 @@
+/*
+ * Wrapper over a Java class for calling static methods, typed or void.
+ */
+namespace Facebook.Unity.Mobile.Android
+{
+    internal interface IAndroidJavaClass
+    {
+        T CallStatic<T>(string methodName);
+
+        void CallStatic(string methodName, params object[] args);
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.Events;
+using DigitalRuby.Tween;
+
+public class PopupEffAniControl : MonoBehaviour {
+
+	public PopupEffAni popupEffani;
+
+	void OnEnabled(){
+		popupEffani.On ();
+	}
+
+	public void Off(UnityAction offDelegate){
+		popupEffani.Off (offDelegate);
+	}
+}

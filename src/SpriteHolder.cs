@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SpriteHolder : MonoBehaviour
+{
+	public Sprite sprite;
+	
+	public Sprite getSprite()
+	{
+		return sprite;
+	}
+}

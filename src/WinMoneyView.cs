@@ -1,0 +1,10 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WinMoneyView : MonoBehaviour {
+
+	public void destroyMe()
+	{
+		Destroy (this.gameObject);
+	}
+}

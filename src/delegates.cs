@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Delegate with no arguments
+/// </summary>
+public delegate void NoArgumentDelegate();
