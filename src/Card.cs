@@ -1,5 +1,4 @@
 using UnityEngine;
-using TweenBall;
 using UnityEngine.UI;
 using DigitalRuby.Tween;
 using CardDefine;
@@ -160,7 +159,7 @@ public class Card : MonoBehaviour {
 		});
 	}
 
-	public void OpenFast(Vector3 toV, Quaternion toQ, float time, UnityEngine.Events.UnityAction onDone)
+	public void OpenFast(Vector3 toV, Quaternion toQ, float time, UnityEngine.Events.UnityAction onDone = null)
 	{		
 		QuaternionTween tween = DigitalRuby.Tween.TweenFactory.Tween (mySerial + "OpenRot", this.transform.rotation, toQ, time, TweenScaleFunctions.Linear, (t) => {
 			this.transform.rotation = t.CurrentValue;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using USER;
+using static USER;
 
 public class EventList
 {

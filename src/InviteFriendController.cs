@@ -105,7 +105,7 @@ public class InviteFriendController : MonoBehaviour
     {
         if (playManager.roomSerial == string.Empty || !playManager.roomSerialSafe)
         {
-            playManager.roomComm.Send(LormeTec.PROTOCOL.BATTLE_HANDSHAKE_ROOMID);
+            playManager.roomComm.Send(LormeTec.PROTOCOL.GET_ROOM_UID);
         }
 
         yield return new WaitUntil(() => playManager.roomSerialSafe);

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
 
-using DEF;
+using static DEF;
 
 public class Post
 {

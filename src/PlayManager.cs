@@ -430,7 +430,7 @@ public class PlayManager : MonoBehaviour {
 		if (playerSeat == dealerSeat) {
 			CancelInvoke ("sendStartGame");
 			if (JackpotTime()) {
-				roomComm.Send(LormeTec.PROTOCOL.JACKPOT_START);
+				roomComm.Send(LormeTec.PROTOCOL.REQ_JACKPOT);
 			}
 			else Invoke ("sendStartGame", delayTime);
 		}

@@ -36,7 +36,7 @@ public class RoomComm : MonoBehaviour
     public void sendInit(string id, string name, string nick, long coin)
     {
         // 패킷을 만든다.
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.INIT);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.USER_INIT);
         msg.push(id);
         msg.push(name);
         msg.push(nick);
@@ -71,7 +71,7 @@ public class RoomComm : MonoBehaviour
     public void EnterRoom()
     {
         // 패킷을 만든다.
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.ENTER_ROOM);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.ENTER_GAME_ROOM_REQ);
 
         // 패킷을 블록에 인큐잉 시켜 다른 스레드에서 전송하 ㄹ수 있도록 한다.
         netManager.send(msg);
@@ -107,7 +107,7 @@ public class RoomComm : MonoBehaviour
     public void RequestRoomInfo()
     {
         // 패킷을 만든다.
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.ROOM_INFO);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.GET_ROOM_INFO);
 
         // 패킷을 블록에 인큐잉 시켜 다른 스레드에서 전송하 ㄹ수 있도록 한다.
         netManager.send(msg);
@@ -117,17 +117,17 @@ public class RoomComm : MonoBehaviour
 
 
     public void sendStartGame ( ) {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.START_GAME);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.GAME_START);
         netManager.send(msg);
     }
 
     public void sendNextGame ( ) {
-        Send ( ( LormeTec.PROTOCOL ) LormeTec.PROTOCOL.NEXT_GAME );
+        Send ( ( LormeTec.PROTOCOL ) LormeTec.PROTOCOL.START_NEXT_GAME );
     }
 
     public void sendUserMessage ( string chat )
     {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.CHATTING);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.SEND_ROOM_MESSAGE_REQ);
         msg.push(chat);
         netManager.send(msg);
     }
@@ -135,7 +135,7 @@ public class RoomComm : MonoBehaviour
 
     public void sendDealerBet ( int dealerBet )
     {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.DEALER_BET);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.DEALER_BATTING);
         msg.push(dealerBet);
 
         netManager.send(msg);
@@ -143,7 +143,7 @@ public class RoomComm : MonoBehaviour
 
     public void sendPlayerBet ( int betting )
     {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.PLAYER_BET);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.USER_BATTING);
         msg.push(betting);
 
         netManager.send(msg);
@@ -207,14 +207,14 @@ public class RoomComm : MonoBehaviour
 
     public void sendDealerChoiceCatch ( int targetSeat )
     {        
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.DEALER_CHOICE_CATCH);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.DEALER_ONE_MATCHING_CHOICE);
         msg.push ( targetSeat );
         netManager.send(msg);
     }
 
     public void sendThirdCardCheck ( )
     {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.THIRD_CARD_FRONT);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.CHECK_THIRD_CARD);
         netManager.send(msg);
     }
 
@@ -225,13 +225,13 @@ public class RoomComm : MonoBehaviour
     }
     public void sendExit ( )
     {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.EXIT);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.CALL_EXIT_ROOM);
         netManager.send(msg);
     }
 
     public void sendExitCancel ( )
     {
-        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.EXIT_CANCEL);
+        CPacket msg = CPacket.create((short)LormeTec.PROTOCOL.CANCEL_EXIT_ROOM);
         netManager.send(msg);
     }
 }

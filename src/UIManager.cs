@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using SimpleJSON;
-using InfoStructure;
 
 public class UIManager : MonoBehaviour
 {

@@ -164,4 +164,14 @@ public static class USER
 		star,
 		ticket
 	}
+
+	public enum FriendStatus
+	{
+		ACCEPT_ASK = 3
+	}
+
+	public enum PostCheck
+	{
+		NO = 0
+	}
 }

@@ -8,7 +8,8 @@ namespace CardDefine
 		spades = 4,
 		hearts = 3,
 		diamonds = 2,
-		clubs = 1
+		clubs = 1,
+		none = 0
 	}
 
 	public enum ShapeSingle
@@ -17,5 +18,23 @@ namespace CardDefine
 		heart = 3,
 		diamond = 2,
 		club = 1
+	}
+
+	public enum Number
+	{
+		none = 0,
+		ace = 1,
+		two,
+		three,
+		four,
+		five,
+		six,
+		seven,
+		eight,
+		nine,
+		ten,
+		jack,
+		queen,
+		king
 	}
 }

@@ -103,6 +103,7 @@ namespace LormeTec
         RESULT_DONE = 102,
         GAME_DONE = 103,
         DEALER_RESULT = 104,
+        DEALER_RESULT_DONE = 105,
 		
 		ENTER_NEW_USER_INFO = 500,
         EXIT_USER_INFO = 501,

@@ -1,0 +1,140 @@
+// Stand-in for the Unity engine: assets and components that draw or play nothing here (art is a blank placeholder).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object { public int width { get; set; } public int height { get; set; } }
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public void Apply() { }
+	}
+	public class Sprite : Object
+	{
+		public Texture2D texture { get; set; } = new Texture2D(1, 1);
+		public Rect rect { get; set; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
+	}
+	public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+	public class Material : Object
+	{
+		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Shader shader { get; set; }
+		public Color color { get; set; } = Color.white;
+		public bool SetPass(int pass) { return true; }
+	}
+	public class Font : Object { }
+	public class AudioClip : Object { public float length { get; set; } }
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; }
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void Pause() { isPlaying = false; }
+		public void PlayOneShot(AudioClip c) { }
+		public void PlayOneShot(AudioClip c, float volume) { }
+	}
+
+	public class Camera : Behaviour
+	{
+		static Camera main_;
+		public static Camera main { get { return main_ ?? (main_ = new GameObject("Main Camera").AddComponent<Camera>()); } }
+		public bool orthographic { get; set; } = true;
+		public float orthographicSize { get; set; } = 5f;
+		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
+		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
+	}
+
+	public class Canvas : Behaviour
+	{
+		public float scaleFactor { get; set; } = 1f;
+		public int sortingOrder { get; set; }
+	}
+	public class CanvasGroup : Behaviour
+	{
+		public float alpha { get; set; } = 1f;
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+	}
+
+	/// <summary>Plays nothing; raises the animation events set up for a state or trigger, after their delay.</summary>
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
+		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public float speed { get; set; } = 1f;
+		public string lastState { get; private set; }
+
+		/// <summary>Sets up an animation event: when the state plays or the trigger is set, the method is sent to this object.</summary>
+		public void AddEvent(string stateOrTrigger, string method, float delay = 0f)
+		{
+			if (!events.TryGetValue(stateOrTrigger, out var list)) events[stateOrTrigger] = list = new List<(string, float)>();
+			list.Add((method, delay));
+		}
+		void Raise(string key)
+		{
+			lastState = key;
+			if (!events.TryGetValue(key, out var list)) return;
+			foreach (var (method, delay) in list) Engine.After(delay, this, () => SendMessage(method, SendMessageOptions.DontRequireReceiver));
+		}
+		public void SetTrigger(string name) { parameters[name] = true; Raise(name); }
+		public void ResetTrigger(string name) { parameters.Remove(name); }
+		public void SetBool(string name, bool value) { parameters[name] = value; if (value) Raise(name); }
+		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
+		public void SetInteger(string name, int value) { parameters[name] = value; }
+		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public void Play(string state) { Raise(state); }
+		public void Play(string state, int layer, float normalizedTime) { Raise(state); }
+		public void Rebind() { }
+		public void Stop() { }
+	}
+
+	public class Animation : Behaviour
+	{
+		public bool isPlaying { get; private set; }
+		public bool Play() { isPlaying = false; return true; }
+		public bool Play(string name) { return Play(); }
+		public void Rewind() { }
+		public void Stop() { isPlaying = false; }
+	}
+
+	/// <summary>Immediate-mode drawing: nothing is drawn.</summary>
+	public static class GL
+	{
+		public const int QUADS = 7;
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
+		public static void LoadOrtho() { }
+		public static void Begin(int mode) { }
+		public static void End() { }
+		public static void Color(Color c) { }
+		public static void Vertex3(float x, float y, float z) { }
+	}
+
+	public class GUIContent
+	{
+		public string text;
+		public GUIContent(string text) { this.text = text ?? ""; }
+	}
+
+	/// <summary>Measures text as a monospaced font of half the font size in width would.</summary>
+	public class GUIStyle
+	{
+		public Font font;
+		public FontStyle fontStyle;
+		public int fontSize;
+		public Vector2 CalcSize(GUIContent content) { return new Vector2(content.text.Length * (fontSize == 0 ? 14 : fontSize) * 0.5f, fontSize); }
+	}
+}
