@@ -394,7 +394,7 @@ public class ProcessManager : MonoBehaviour
 		node["account_id"] = account_id;
 
 		byte[] jsonData = Encoding.UTF8.GetBytes(node.ToString());
-		AddWWW((int)WebProtocol.USERINFO_GET, new WWW(WEB_URL_USERINFO_GET, jsonData, m_headers), true);
+		AddWWW((int)WebProtocol.USERINFO_GET2, new WWW(WEB_URL_USERINFO_GET, jsonData, m_headers), true);
 	}
 
 	/// <summary>

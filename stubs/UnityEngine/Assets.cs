@@ -70,8 +70,10 @@ namespace UnityEngine
 	}
 
 	/// <summary>Plays nothing; raises the animation events set up for a state or trigger, after their delay.</summary>
-	public class Animator : Behaviour
+	public class Animator : MonoBehaviour
 	{
+		/// <summary>The state the animator enters when it is enabled.</summary>
+		public string entryState;
 		readonly Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
 		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed { get; set; } = 1f;
@@ -89,6 +91,7 @@ namespace UnityEngine
 			if (!events.TryGetValue(key, out var list)) return;
 			foreach (var (method, delay) in list) Engine.After(delay, this, () => SendMessage(method, SendMessageOptions.DontRequireReceiver));
 		}
+		void OnEnable() { if (entryState != null) Raise(entryState); }
 		public void SetTrigger(string name) { parameters[name] = true; Raise(name); }
 		public void ResetTrigger(string name) { parameters.Remove(name); }
 		public void SetBool(string name, bool value) { parameters[name] = value; if (value) Raise(name); }

@@ -91,7 +91,7 @@ namespace UnityEngine
 
 		static IEnumerable<FieldInfo> AllFields(Type type)
 		{
-			for (Type t = type; t != null && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly)) if (!f.IsInitOnly) yield return f;
 		}
 
@@ -113,8 +113,8 @@ namespace UnityEngine
 				foreach (object x in list) nl.Add(CopyValue(x, map, engine));
 				return nl;
 			}
-			if (engine && v is Delegate) return null;
 			if (engine && v is UnityEngine.Events.UnityEventBase ev) return ev.CopyFor(map);
+			if (engine) return v;
 			if (t.IsSerializable && !(v is Delegate))
 			{
 				object n = Activator.CreateInstance(t, true);

@@ -110,8 +110,20 @@ namespace UnityEngine
 		/// <summary>Takes an object out of the scene, as a prefab asset: no life cycle, not found.</summary>
 		public static void MakePrefab(GameObject go)
 		{
+			SceneFill.Fill(go.GetComponentsInChildren<MonoBehaviour>(true).ToList());
 			foreach (Transform t in go.GetComponentsInChildren<Transform>(true)) objects.Remove(t.gameObject);
 			if (loading != null) loading.RemoveAll(m => m.gameObject.transform.IsChildOf(go.transform));
+		}
+
+		/// <summary>The scene's root objects, in the order they were made.</summary>
+		public static GameObject[] Roots() { return AllObjects().Where(g => g.transform.parent == null).ToArray(); }
+
+		/// <summary>Ends every object, kept ones too, as a new start of the player would.</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in Roots()) DestroyNow(go);
+			coroutines.Clear(); destroys.Clear(); timers.Clear(); pendingScene = null;
+			lock (posted) posted.Clear();
 		}
 
 		/// <summary>Runs an action on the main thread, before the next frame's scripts.</summary>

@@ -1,0 +1,124 @@
+// The host: does Unity's part for the game (loads the first scene, runs the frames) and lets a person use the screen.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Host
+{
+	public const float FrameTime = 1f / 30f;
+
+	/// <summary>Points the game at its servers and loads the first scene.</summary>
+	public static void Boot(string webUrl, string gameHost, string prefsPath)
+	{
+		Engine.Reset();
+		Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
+		PlayerPrefs.path = prefsPath;
+		PlayerPrefs.Reload();
+		ProcessManager.WEB_URL = webUrl.EndsWith("/") ? webUrl : webUrl + "/";
+		CommOptions.ServerDefine.AddressDefault = gameHost;
+		CommOptions.ServerDefine.setAddressToDefault();
+		Scenes.Register();
+		Engine.LoadSceneNow(Scenes.Names[0]);
+	}
+
+	/// <summary>Runs frames for a while, or until the condition holds; true when it held.</summary>
+	public static bool Run(float seconds, Func<bool> until = null, bool realTime = true)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (float t = 0; t < seconds; t += FrameTime)
+		{
+			if (until != null && until()) return true;
+			Engine.Tick(FrameTime);
+			System.Threading.Thread.Sleep(realTime ? Math.Max(0, (int)(t * 1000 + FrameTime * 1000 - clock.ElapsedMilliseconds)) : 5);
+		}
+		return until != null && until();
+	}
+
+	static IEnumerable<GameObject> Walk(GameObject go, bool all)
+	{
+		if (!all && !go.activeInHierarchy) yield break;
+		yield return go;
+		foreach (Transform child in go.transform)
+			foreach (GameObject g in Walk(child.gameObject, all)) yield return g;
+	}
+
+	public static IEnumerable<GameObject> Objects(bool all = false) { return Engine.Roots().SelectMany(r => Walk(r, all)); }
+
+	public static GameObject Find(string name)
+	{
+		return Objects().FirstOrDefault(g => g.name == name) ?? Objects(true).FirstOrDefault(g => g.name == name);
+	}
+
+	/// <summary>What the screen shows: the active texts, fields, buttons and toggles, under their objects.</summary>
+	public static string Screen()
+	{
+		var sb = new StringBuilder("[" + Engine.CurrentScene + "]\n");
+		foreach (GameObject go in Objects())
+		{
+			string what = null;
+			if (go.GetComponent<InputField>() is InputField f) what = "field \"" + f.text + "\"";
+			else if (go.GetComponent<Text>() is Text t && t.text.Length > 0) what = "\"" + t.text + "\"";
+			else if (go.GetComponent<Toggle>() is Toggle g) what = "toggle " + (g.isOn ? "on" : "off");
+			else if (go.GetComponent<Button>() is Button b) what = "button" + (b.interactable ? "" : " (off)");
+			if (what == null) continue;
+			int depth = 0;
+			for (Transform p = go.transform.parent; p != null; p = p.parent) depth++;
+			sb.Append(new string(' ', depth * 2)).Append(go.name).Append(": ").Append(what).Append('\n');
+		}
+		if (TouchScreenKeyboard.visible) sb.Append("keyboard open: \"" + TouchScreenKeyboard.current.text + "\"\n");
+		return sb.ToString();
+	}
+
+	/// <summary>Types into a field: sets its text and ends the edit.</summary>
+	public static void Type(string name, string text)
+	{
+		GameObject go = Find(name) ?? throw new ArgumentException("no object " + name);
+		InputField field = go.GetComponent<InputField>() ?? throw new ArgumentException(name + " is no field");
+		field.Type(text);
+	}
+
+	/// <summary>Types into the open on-screen keyboard and closes it.</summary>
+	public static void Key(string text)
+	{
+		TouchScreenKeyboard k = TouchScreenKeyboard.current;
+		if (k == null || !k.active) throw new InvalidOperationException("no keyboard is open");
+		k.text = text;
+		k.done = true;
+	}
+
+	/// <summary>Calls the method a button calls, on the first script of the object that has it.</summary>
+	public static object Press(string name, string method, string arg = null)
+	{
+		GameObject go = Find(name) ?? throw new ArgumentException("no object " + name);
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.Where(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1)).FirstOrDefault();
+			if (m == null) continue;
+			object[] args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+			object r = m.Invoke(mb, args);
+			if (r is System.Collections.IEnumerator e) mb.StartCoroutine(e);
+			return r;
+		}
+		throw new ArgumentException(name + " has no method " + method);
+	}
+
+	static object Convert(string arg, Type type)
+	{
+		if (type.IsEnum) return Enum.Parse(type, arg, true);
+		if (type == typeof(string)) return arg;
+		return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>Delivers a push message as the phone's plug-in does: a message sent to a named object.</summary>
+	public static void Push(string name, string method, string payload)
+	{
+		GameObject go = GameObject.Find(name) ?? throw new ArgumentException("no object " + name);
+		go.SendMessage(method, payload);
+	}
+}
