@@ -19,6 +19,8 @@ public static class Scenes
 		switch (name)
 		{
 			case "Title": Scene_Title.Build(); break;
+			case "Lobby": Scene_Lobby.Build(); break;
+			case "Room": Scene_Room.Build(); break;
 		}
 	}
 

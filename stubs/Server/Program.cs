@@ -1,4 +1,4 @@
-// Stand-in for the game's web back end (and, later, the game server): settings and start-up.
+// Stand-in for the game's web back end and game server: settings and start-up.
 using System;
 using System.Threading;
 
@@ -91,12 +91,25 @@ namespace Server
 			}
 			Console.WriteLine("web: " + web.Prefix);
 
-			// The game server (TCP, FreeNet packets as in protocol.md) starts here, sharing `store`.
+			// The game server (TCP, FreeNet packets as in protocol.md), sharing `store`.
+			Game game = new Game(settings, store);
+			try
+			{
+				game.Start();
+			}
+			catch (Exception e)
+			{
+				Console.Error.WriteLine("game: cannot listen on " + game.Describe() + ": " + e.Message);
+				web.Stop();
+				return 1;
+			}
+			Console.WriteLine("game: " + game.Describe());
 
 			ManualResetEventSlim quit = new ManualResetEventSlim(false);
 			Console.CancelKeyPress += (sender, e) => { e.Cancel = true; quit.Set(); };
 			AppDomain.CurrentDomain.ProcessExit += (sender, e) => quit.Set();
 			quit.Wait();
+			game.Stop();
 			web.Stop();
 			return 0;
 		}
