@@ -1,3 +1,4 @@
+extern alias server;
 using System;
 using System.IO;
 using System.Net;
@@ -10,9 +11,9 @@ using Xunit;
 /// <summary>The game as the example starts it, against a server stand-in of its own.</summary>
 public class Play : IDisposable
 {
-	public readonly Server.Settings Settings = new Server.Settings();
-	public readonly Server.Store Store = new Server.Store();
-	Server.Web web;
+	public readonly server::Server.Settings Settings = new server::Server.Settings();
+	public readonly server::Server.Store Store = new server::Server.Store();
+	server::Server.Web web;
 
 	public Play(bool serverUp = true)
 	{
@@ -23,7 +24,7 @@ public class Play : IDisposable
 
 	public void StartServer()
 	{
-		web = new Server.Web(Settings, Store);
+		web = new server::Server.Web(Settings, Store);
 		web.Start();
 	}
 
@@ -43,6 +44,42 @@ public class Play : IDisposable
 	}
 
 	public static bool Shown(string name) { return GameObject.Find(name) != null; }
+
+	public static string Text(string key) { return Lang.Instance.getValue(key); }
+
+	/// <summary>Waits for the message box, reads it and closes it.</summary>
+	public string Message()
+	{
+		Until(() => Shown("Popup_MessageBox(Clone)"));
+		string text = GameObject.Find("Popup_MessageBox(Clone)").GetComponent<Popup_MessageBox>().textDesc.text;
+		Host.Press("Popup_MessageBox(Clone)", "OnClickPositive");
+		Until(() => !Shown("Popup_MessageBox(Clone)"));
+		return text;
+	}
+
+	public int Accounts(string loginId) { return Store.Accounts.FindAll(a => a.LoginId == loginId).Count; }
+	public string FacebookIdOf(string email) { return Store.Accounts.Find(a => a.Email == email)?.FbId; }
+
+	public void Title() { Until(() => Shown("Panel_Title_Main") && !Shown("Panel_VersionCheck")); }
+
+	public void Register(string id, string password, string name, string mail, string phone)
+	{
+		Host.Press("Panel_Title_Main", "OnClickRegister");
+		Host.Type("m_inputID", id);
+		Host.Type("m_inputPassword", password);
+		Host.Type("m_inputPasswordConfirm", password);
+		Host.Type("m_inputName", name);
+		Host.Type("m_inputMail", mail);
+		Host.Type("m_inputPhone", phone);
+		Host.Press("Panel_Title_Register", "OnClickSignup");
+	}
+
+	public void Login(string id, string password)
+	{
+		Host.Type("m_inputID", id);
+		Host.Type("m_inputPassword", password);
+		Host.Press("Panel_Title_Main", "OnClickLogin");
+	}
 
 	public void Dispose()
 	{

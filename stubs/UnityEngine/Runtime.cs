@@ -122,7 +122,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in Roots()) DestroyNow(go);
-			coroutines.Clear(); destroys.Clear(); timers.Clear(); pendingScene = null;
+			coroutines.Clear(); destroys.Clear(); timers.Clear(); pendingScene = null; Application.quitRequested = false;
 			lock (posted) posted.Clear();
 		}
 
