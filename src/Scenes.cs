@@ -21,6 +21,7 @@ public static class Scenes
 			case "Title": Scene_Title.Build(); break;
 			case "Lobby": Scene_Lobby.Build(); break;
 			case "Room": Scene_Room.Build(); break;
+			case "testmain": Scene_TestMain.Build(); break;
 		}
 	}
 
