@@ -13,7 +13,7 @@ public static class Host
 	public const float FrameTime = 1f / 30f;
 
 	/// <summary>Points the game at its servers and loads the first scene.</summary>
-	public static void Boot(string webUrl, string gameHost, string prefsPath)
+	public static void Boot(string webUrl, string gameHost, string prefsPath, string scene = null)
 	{
 		Engine.Reset();
 		Resources.root = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -23,7 +23,7 @@ public static class Host
 		CommOptions.ServerDefine.AddressDefault = gameHost;
 		CommOptions.ServerDefine.setAddressToDefault();
 		Scenes.Register();
-		Engine.LoadSceneNow(Scenes.Names[0]);
+		Engine.LoadSceneNow(scene ?? Scenes.Names[0]);
 	}
 
 	/// <summary>Runs frames for a while, or until the condition holds; true when it held.</summary>
@@ -68,7 +68,8 @@ public static class Host
 			if (what == null) continue;
 			int depth = 0;
 			for (Transform p = go.transform.parent; p != null; p = p.parent) depth++;
-			sb.Append(new string(' ', depth * 2)).Append(go.name).Append(": ").Append(what).Append('\n');
+			string parent = go.transform.parent == null ? "" : go.transform.parent.name + "/";
+			sb.Append(new string(' ', depth * 2)).Append(parent).Append(go.name).Append(": ").Append(what).Append('\n');
 		}
 		if (TouchScreenKeyboard.visible) sb.Append("keyboard open: \"" + TouchScreenKeyboard.current.text + "\"\n");
 		return sb.ToString();

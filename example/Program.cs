@@ -30,6 +30,7 @@ public static class Program
 		string web = Setting(args, "--web", "GAME_WEB_URL", "http://127.0.0.1:8080/");
 		string gameHost = Setting(args, "--game-host", "GAME_HOST", "127.0.0.1");
 		string prefs = Setting(args, "--prefs", "GAME_PREFS", Path.Combine(Path.GetTempPath(), "game-prefs.txt"));
+		string scene = Setting(args, "--scene", "GAME_SCENE", Scenes.Names[0]);
 		var log = new ConcurrentQueue<string>();
 		Debug.Output = s =>
 		{
@@ -46,7 +47,8 @@ public static class Program
 		}) { IsBackground = true }.Start();
 
 		Console.WriteLine("web " + web + ", game server " + gameHost + "; type help");
-		Host.Boot(web, gameHost, prefs);
+		Host.Boot(web, gameHost, prefs, scene);
+		Host.Run(Host.FrameTime);
 		while (!Application.quitRequested)
 		{
 			if (!commands.TryTake(out string line, (int)(Host.FrameTime * 1000)))

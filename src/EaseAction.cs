@@ -301,12 +301,11 @@ public sealed class EaseAction
     {
         if ((time = time / (duration / 2f)) < 1f)
         {
-            // With time rescaled to 0..2, the first branch is a sine quarter wave reaching half
-            // the change, and the second a shifted cosine that starts at half the change and ends
-            // at start + end.
-            return end / 2f * Mathf.Sin(3.14159274f * time / 2f) + start;
+            // With time rescaled to 0..2, the first branch is a cosine quarter wave easing in to half
+            // the change, and the second a sine quarter wave easing out from there to start + end.
+            return -end / 2f * (Mathf.Cos(3.14159274f * time / 2f) - 1f) + start;
         }
-        return -end / 2f * (Mathf.Cos(3.14159274f * (time = time - 1f) / 2f) - 2f) + start;
+        return end / 2f * Mathf.Sin(3.14159274f * (time - 1f) / 2f) + end / 2f + start;
     }
 
     public static float SineOutIn(float start, float end, float time, float duration)

@@ -63,6 +63,7 @@ public static class Scene_Title
 		ui.p_PostSend = Scenes.Popup<Popup_PostSend>("Popup_PostSend");
 		ui.p_ItemSend = Scenes.Popup<Popup_ItemSend>("Popup_ItemSend");
 		ui.p_Gift = Scenes.Popup<Popup_Gift>("Popup_Gift");
+		ui.p_Gift.GetComponent<Popup_Gift>().m_txtaccept.gameObject.AddComponent<Shadow>();	// 수락 글자의 그림자를 켜고 끈다
 		ui.p_Invite = Scenes.Popup<Popup_Invite>("Popup_Invite");
 		ui.p_PrivateRoom = Scenes.Popup<Popup_PrivateRoom>("Popup_PrivateRoom");
 		ui.p_Notice = Scenes.Popup<Popup_Notice>("Popup_Notice");

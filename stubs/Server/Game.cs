@@ -151,7 +151,16 @@ namespace Server
 					}
 					foreach (Channel ch in Channels)
 						foreach (Table t in new List<Table>(ch.Tables))
-							t.Tick(now);
+						{
+							try
+							{
+								t.Tick(now);
+							}
+							catch (Exception e)
+							{
+								Console.Error.WriteLine("game: table " + t.Uid + ": " + e);
+							}
+						}
 				}
 				foreach (Conn c in silent)
 					c.Close();
@@ -439,6 +448,10 @@ namespace Server
 					catch (ArgumentException e)
 					{
 						Console.Error.WriteLine("game: a short or malformed packet: " + e.Message);
+					}
+					catch (Exception e) when (!(e is IOException))
+					{
+						Console.Error.WriteLine("game: " + e);
 					}
 				}
 			}

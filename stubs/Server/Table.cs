@@ -851,7 +851,6 @@ namespace Server
 
 			Phase = Phase.Result;
 			deadline = After(ResultSeconds + 2 * players.Count);
-			Console.WriteLine("game: table " + Uid + " result " + json);
 			Broadcast(Str(PROTOCOL.RESULT, json));
 		}
 
