@@ -49,9 +49,14 @@ public static class Host
 
 	public static IEnumerable<GameObject> Objects(bool all = false) { return Engine.Roots().SelectMany(r => Walk(r, all)); }
 
-	public static GameObject Find(string name)
+	/// <summary>An object by name, the shown ones first; NAME#2 is the second of that name.</summary>
+	public static GameObject Find(string name, Func<GameObject, bool> fits = null)
 	{
-		return Objects().FirstOrDefault(g => g.name == name) ?? Objects(true).FirstOrDefault(g => g.name == name);
+		int hash = name.LastIndexOf('#'), nth = 1;
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+		else nth = 1;
+		Func<GameObject, bool> match = g => g.name == name && (fits == null || fits(g));
+		return Objects().Where(match).Skip(nth - 1).FirstOrDefault() ?? Objects(true).Where(match).Skip(nth - 1).FirstOrDefault();
 	}
 
 	/// <summary>What the screen shows: the active texts, fields, buttons and toggles, under their objects.</summary>
@@ -78,8 +83,8 @@ public static class Host
 	/// <summary>Types into a field: sets its text and ends the edit.</summary>
 	public static void Type(string name, string text)
 	{
-		GameObject go = Find(name) ?? throw new ArgumentException("no object " + name);
-		InputField field = go.GetComponent<InputField>() ?? throw new ArgumentException(name + " is no field");
+		GameObject go = Find(name, g => g.GetComponent<InputField>() != null) ?? throw new ArgumentException("no field " + name);
+		InputField field = go.GetComponent<InputField>();
 		field.Type(text);
 	}
 

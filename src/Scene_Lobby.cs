@@ -1,5 +1,5 @@
 /*
- * 로비 씬: 프레임워크와 메인 위로 열리고 닫히는 패널들, 하단 메뉴, 채널 정보, 소식 전광판, 대기 표시.
+ * 로비 씬: 프레임워크와 메인 위로 열리고 닫히는 패널들, 하단 메뉴, 채널 정보, 효과음과 음악, 소식 전광판, 대기 표시.
  * 패널들은 켜진 채로 깨어나 UIManager 에 등록되고, Framework_Lobby.Start 가 메인만 남기고 닫는다.
  */
 using UnityEngine;
@@ -12,6 +12,8 @@ public static class Scene_Lobby
 		Framework_Lobby framework = Scenes.Add<Framework_Lobby>("Framework_Lobby", null);
 		Scenes.Add<RoomChannelInfo>("RoomChannelInfo", null);
 		Scenes.Add<ReconnectionTimeCounter>("ReconnectionTimeCounter", null);
+		Scenes.Add<AudioSource>("SEPlayer", null).gameObject.AddComponent<SEPlayer>();
+		Scenes.Add<AudioSource>("BGMPlayer", null).gameObject.AddComponent<BGMPlayer>();		// 로비 음악: 설정에서 켜고 끔
 		Transform canvas = Scenes.Add<Canvas>("Canvas", null).transform;
 
 		// 등급 그림 (ImageManager 는 타이틀 씬에서 남은 것): 레벨 목록이 그 크기를 읽는다
