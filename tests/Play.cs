@@ -14,18 +14,42 @@ public class Play : IDisposable
 	public readonly server::Server.Settings Settings = new server::Server.Settings();
 	public readonly server::Server.Store Store = new server::Server.Store();
 	server::Server.Web web;
+	server::Server.Game game;
+	static int nextHost = new System.Random().Next(50);
 
+	/// <summary>Each play has its own web port and its own loopback address for the game server's fixed ports.</summary>
 	public Play(bool serverUp = true)
 	{
 		Settings.WebPort = FreePort();
+		Settings.GameHost = "127.0.1." + (10 + nextHost++ % 200);
 		if (serverUp) StartServer();
-		Host.Boot("http://127.0.0.1:" + Settings.WebPort + "/", "127.0.0.1", Path.GetTempFileName());
+		Host.Boot("http://127.0.0.1:" + Settings.WebPort + "/", Settings.GameHost, Path.GetTempFileName());
 	}
 
 	public void StartServer()
 	{
 		web = new server::Server.Web(Settings, Store);
 		web.Start();
+		game = new server::Server.Game(Settings, Store);
+		game.Start();
+	}
+
+	/// <summary>An account made on the server, as registering makes one.</summary>
+	public string Account(string login, string name, long coin = 100000)
+	{
+		var a = Store.AddAccount();
+		a.LoginId = login; a.Password = "secret1"; a.Name = name; a.Email = login + "@example.org"; a.Phone = "09" + a.AccountId;
+		a.Coin = coin;
+		return a.AccountId;
+	}
+
+	/// <summary>Logs in from the title and waits for the lobby's main panel.</summary>
+	public void Lobby(string login)
+	{
+		Until(() => Shown("Panel_Title_Main") && !Shown("Panel_VersionCheck"));
+		Login(login, "secret1");
+		Until(() => Shown("Panel_Lobby_Main"));
+		Host.Run(1f, null, false);
 	}
 
 	static int FreePort()
@@ -85,5 +109,6 @@ public class Play : IDisposable
 	{
 		Engine.Reset();
 		web?.Stop();
+		game?.Stop();
 	}
 }
