@@ -20,6 +20,7 @@ public static class Host
 		PlayerPrefs.path = prefsPath;
 		PlayerPrefs.Reload();
 		ProcessManager.WEB_URL = webUrl.EndsWith("/") ? webUrl : webUrl + "/";
+		PingMark.TIME_CHECK_URL = ProcessManager.WEB_URL + "timechecker/check.php";
 		CommOptions.ServerDefine.AddressDefault = gameHost;
 		CommOptions.ServerDefine.setAddressToDefault();
 		Scenes.Register();

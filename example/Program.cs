@@ -51,7 +51,7 @@ public static class Program
 		Host.Run(Host.FrameTime);
 		while (!Application.quitRequested)
 		{
-			if (!commands.TryTake(out string line, (int)(Host.FrameTime * 1000)))
+			if (!commands.TryTake(out string line, 0))
 			{
 				Host.Run(Host.FrameTime);
 				continue;

@@ -65,7 +65,7 @@ public class Panel_Lobby_UserInfo : UI_Panel
 
         int myLevel = USER.UserLevel.getLevel(USER.MyInfo.ip);
 
-        if ((myLevel > 0) && (myLevel < USER.UserLevel.levelSize))
+        if ((myLevel > 0) && (myLevel < USER.UserLevel.levelSize - 1))
         {
             levelMin = USER.UserLevel.getLevelMoneyMin(myLevel);
             levelMax = USER.UserLevel.getLevelMoneyMax(myLevel);
@@ -75,7 +75,7 @@ public class Panel_Lobby_UserInfo : UI_Panel
 
             expRate = (float)nowValue / (float)maxValue;
         }
-        else if(myLevel == USER.UserLevel.levelSize)
+        else if(myLevel == USER.UserLevel.levelSize - 1)
         {
             levelMin = USER.UserLevel.getLevelMoneyMin(myLevel);
             levelMax = USER.UserLevel.getLevelMoneyMax(myLevel);

@@ -20,6 +20,7 @@ public class PingMark : MonoBehaviour
     float badmessagedelay = 20.0f;
 
     float lastPing = -1;
+    public static string TIME_CHECK_URL = "http://timecheck.example/timechecker/check.php";
     float badmessagedelayend;
 
     public int overridedPingState;
@@ -72,7 +73,7 @@ public class PingMark : MonoBehaviour
 
         string timeStr = DateTime.UtcNow.ToString("HHmmssFFFF");
 
-        using (WWW www = new WWW("http://timecheck.example/timechecker/check.php", Encoding.UTF8.GetBytes(timeStr), headers))
+        using (WWW www = new WWW(TIME_CHECK_URL, Encoding.UTF8.GetBytes(timeStr), headers))
         {
             yield return new WaitUntil(() => { return www.isDone || Time.realtimeSinceStartup - startTime >= 3.0f; });
 

@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ads SDK: a fetched ad becomes available on the next frame and, shown, completes.
+// Stand-in for the Heyzap ads SDK: a fetched ad becomes available on the next frame and, shown, completes; the next one is fetched after it.
 using UnityEngine;
 
 namespace Heyzap
@@ -29,6 +29,7 @@ namespace Heyzap
 			listener?.Invoke("show", "");
 			listener?.Invoke("incentivized_result_complete", "");
 			listener?.Invoke("hide", "");
+			Fetch();
 		}
 	}
 

@@ -74,8 +74,8 @@ namespace UnityEngine
 	{
 		/// <summary>The state the animator enters when it is enabled.</summary>
 		public string entryState;
-		readonly Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
-		readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
+		Dictionary<string, object> parameters = new Dictionary<string, object>();
 		public float speed { get; set; } = 1f;
 		public string lastState { get; private set; }
 
@@ -89,7 +89,7 @@ namespace UnityEngine
 		{
 			lastState = key;
 			if (!events.TryGetValue(key, out var list)) return;
-			foreach (var (method, delay) in list) Engine.After(delay, this, () => SendMessage(method, SendMessageOptions.DontRequireReceiver));
+			foreach (var (method, delay) in list) Engine.After(delay, this, () => { if (isActiveAndEnabled) SendMessage(method, SendMessageOptions.DontRequireReceiver); });
 		}
 		void OnEnable() { if (entryState != null) Raise(entryState); }
 		public void SetTrigger(string name) { parameters[name] = true; Raise(name); }

@@ -164,9 +164,9 @@ namespace UnityEngine.UI
 	{
 		public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
 		public class SliderEvent : UnityEvent<float> { }
-		float current;
-		public float minValue { get; set; }
-		public float maxValue { get; set; } = 1f;
+		float current, min, max = 1f;
+		public float minValue { get { return min; } set { min = value; this.value = current; } }
+		public float maxValue { get { return max; } set { max = value; this.value = current; } }
 		public bool wholeNumbers { get; set; }
 		public Direction direction { get; set; }
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
