@@ -15,13 +15,13 @@ public class Play : IDisposable
 	public readonly server::Server.Store Store = new server::Server.Store();
 	server::Server.Web web;
 	server::Server.Game game;
-	static int nextHost = new System.Random().Next(50);
+	static readonly System.Random random = new System.Random();
 
 	/// <summary>Each play has its own web port and its own loopback address for the game server's fixed ports.</summary>
 	public Play(bool serverUp = true)
 	{
 		Settings.WebPort = FreePort();
-		Settings.GameHost = "127.0.1." + (10 + nextHost++ % 200);
+		Settings.GameHost = "127.1." + random.Next(1, 255) + "." + random.Next(1, 255);
 		if (serverUp) StartServer();
 		Host.Boot("http://127.0.0.1:" + Settings.WebPort + "/", Settings.GameHost, Path.GetTempFileName());
 	}
@@ -108,6 +108,7 @@ public class Play : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
+		Facebook.Unity.FB.LogOut();
 		web?.Stop();
 		game?.Stop();
 	}

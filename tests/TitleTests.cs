@@ -118,6 +118,6 @@ public class TitleJobsTests
 				Assert.Equal("Dana D", USER.MyInfo.name);
 			}
 		}
-		finally { System.Environment.SetEnvironmentVariable("FB_USER_ID", null); }
+		finally { System.Environment.SetEnvironmentVariable("FB_USER_ID", null); System.Environment.SetEnvironmentVariable("FB_USER_NAME", null); }
 	}
 }
