@@ -43,7 +43,7 @@ public class Panel_Lobby_FriendInfo : UI_Panel {
 		long _max = 1000;
 		
 		int _level = USER.UserLevel.getLevel (_coin);
-		if(_level > 0 && _level < USER.UserLevel.levelSize)
+		if(_level > 0 && _level < USER.UserLevel.levelSize - 1)
 		{
 			_min = USER.UserLevel.getLevelMoneyMin(_level);
 			_max = USER.UserLevel.getLevelMoneyMax(_level);
@@ -52,7 +52,7 @@ public class Panel_Lobby_FriendInfo : UI_Panel {
 			
 			_per = (float)_ccnt/ (float)_cmax;
 		}
-		else if(_level == USER.UserLevel.levelSize)
+		else if(_level == USER.UserLevel.levelSize - 1)
 		{
 			_min = USER.UserLevel.getLevelMoneyMin(_level);
 			_max = _min;

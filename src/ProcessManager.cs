@@ -1217,8 +1217,6 @@ public class ProcessManager : MonoBehaviour
 		{
 			JSONNode node = JSON.Parse(result.text);
 
-			UIManager.Instance.GetPanel<Panel_Lobby_FriendsList>().Clear();
-
 			for (int i = 0; i < node.Count; i++)
 			{
 

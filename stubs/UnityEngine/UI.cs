@@ -97,7 +97,8 @@ namespace UnityEngine.UI
 		public Sprite overrideSprite { get { return sprite; } set { sprite = value; } }
 		public Type type { get; set; }
 		public FillMethod fillMethod { get; set; }
-		public float fillAmount { get; set; } = 1f;
+		float fill = 1f;
+		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
 		public bool fillClockwise { get; set; } = true;
 		public bool preserveAspect { get; set; }
 	}
