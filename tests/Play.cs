@@ -14,7 +14,7 @@ public class Play : IDisposable
 	public readonly server::Server.Settings Settings = new server::Server.Settings();
 	public readonly server::Server.Store Store = new server::Server.Store();
 	server::Server.Web web;
-	server::Server.Game game;
+	public server::Server.Game Game;
 	static readonly System.Random random = new System.Random();
 
 	/// <summary>Each play has its own web port and its own loopback address for the game server's fixed ports.</summary>
@@ -30,8 +30,8 @@ public class Play : IDisposable
 	{
 		web = new server::Server.Web(Settings, Store);
 		web.Start();
-		game = new server::Server.Game(Settings, Store);
-		game.Start();
+		Game = new server::Server.Game(Settings, Store);
+		Game.Start();
 	}
 
 	/// <summary>An account made on the server, as registering makes one.</summary>
@@ -110,6 +110,6 @@ public class Play : IDisposable
 		Engine.Reset();
 		Facebook.Unity.FB.LogOut();
 		web?.Stop();
-		game?.Stop();
+		Game?.Stop();
 	}
 }
