@@ -210,50 +210,37 @@ public class RoomExtrasTests
 		Assert.NotNull(seat.Next(PROTOCOL.EXIT_USER_INFO));
 	}
 
-	/// <summary>The web and game servers started here: Play keeps its game server to itself, and R7 silences or stops it alone.</summary>
-	sealed class OwnServers : IDisposable
+	/// <summary>Holds the game server's one lock: it sends nothing, not even KEEP_ALIVE, until released.</summary>
+	static ManualResetEventSlim Silence(server::Server.Game game)
 	{
-		public readonly server::Server.Game Game;
-		readonly server::Server.Web web;
-		readonly ManualResetEventSlim release = new ManualResetEventSlim();
-
-		public OwnServers(Play play)
-		{
-			web = new server::Server.Web(play.Settings, play.Store);
-			web.Start();
-			Game = new server::Server.Game(play.Settings, play.Store);
-			Game.Start();
-		}
-
-		/// <summary>Holds the game server's one lock: it sends nothing, not even KEEP_ALIVE, until disposed.</summary>
-		public void Silence()
-		{
-			var held = new ManualResetEventSlim();
-			new Thread(() => { lock (Game.Lock) { held.Set(); release.Wait(); } }) { IsBackground = true }.Start();
-			held.Wait();
-		}
-
-		public void Dispose() { release.Set(); web.Stop(); Game.Stop(); }
+		var held = new ManualResetEventSlim();
+		var release = new ManualResetEventSlim();
+		new Thread(() => { lock (game.Lock) { held.Set(); release.Wait(); } }) { IsBackground = true }.Start();
+		held.Wait();
+		return release;
 	}
 
 	[Fact]
 	public void R7_SilentServerTurnsThePingMarkRedThenDisconnectsBackToTheLobby()
 	{
-		using var play = new Play(false);
-		using var servers = new OwnServers(play);
+		using var play = new Play();
 		play.Account("erin01", "Erin E");
 		PlayManager pm = Sit(play, "erin01");
-		var conn = servers.Game.Channels.SelectMany(c => c.Tables).SelectMany(t => t.Seats).First(p => p != null).Conn;
+		var conn = play.Game.Channels.SelectMany(c => c.Tables).SelectMany(t => t.Seats).First(p => p != null).Conn;
 		DateTime heard = conn.LastReceived;
 		play.Until(() => conn.LastReceived > heard, 600f);		// alone at the table, the client sends only the keep-alive echo
 
-		servers.Silence();
-		PingMark ping = Get<PingMark>("PingMark");
-		Assert.False(ping.stateOverrided);
-		play.Until(() => ping.stateOverrided, 600f);			// over 10 s late: red
-		Assert.Equal("Room", Scene());
-		play.Until(() => Play.Shown("popup1"), 600f);			// 20 s: disconnected
-		Assert.Equal((Play.Text("NetworkError"), Play.Text("Disconnected")), (pm.popup1.title.text, pm.popup1.content.text));
+		ManualResetEventSlim release = Silence(play.Game);
+		try
+		{
+			PingMark ping = Get<PingMark>("PingMark");
+			Assert.False(ping.stateOverrided);
+			play.Until(() => ping.stateOverrided, 600f);			// over 10 s late: red
+			Assert.Equal("Room", Scene());
+			play.Until(() => Play.Shown("popup1"), 600f);			// 20 s: disconnected
+			Assert.Equal((Play.Text("NetworkError"), Play.Text("Disconnected")), (pm.popup1.title.text, pm.popup1.content.text));
+		}
+		finally { release.Set(); }
 		Host.Press("popup1", "onOkPressed");
 		play.Until(() => Scene() == "Lobby" && Play.Shown("Panel_Lobby_Main"));
 	}
@@ -261,11 +248,10 @@ public class RoomExtrasTests
 	[Fact]
 	public void R7_ServerGoneShowsTheDisconnectPopup()
 	{
-		using var play = new Play(false);
-		using var servers = new OwnServers(play);
+		using var play = new Play();
 		play.Account("erin01", "Erin E");
 		PlayManager pm = Sit(play, "erin01");
-		servers.Game.Stop();
+		play.Game.Stop();
 		play.Until(() => Play.Shown("popup1"));
 		Assert.Equal(Play.Text("Disconnected"), pm.popup1.content.text);
 		Host.Press("popup1", "onCancelPressed");
