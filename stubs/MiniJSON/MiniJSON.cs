@@ -140,27 +140,11 @@ namespace Facebook.MiniJSON
 			else sb.Append(d.ToString("R", CultureInfo.InvariantCulture));
 		}
 
+		static readonly JsonSerializerOptions Relaxed = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+
 		static void WriteString(StringBuilder sb, string s)
 		{
-			sb.Append('"');
-			foreach (char ch in s)
-			{
-				switch (ch)
-				{
-					case '"': sb.Append("\\\""); break;
-					case '\\': sb.Append("\\\\"); break;
-					case '\n': sb.Append("\\n"); break;
-					case '\r': sb.Append("\\r"); break;
-					case '\t': sb.Append("\\t"); break;
-					case '\b': sb.Append("\\b"); break;
-					case '\f': sb.Append("\\f"); break;
-					default:
-						if (ch < ' ') sb.Append("\\u").Append(((int)ch).ToString("x4"));
-						else sb.Append(ch);
-						break;
-				}
-			}
-			sb.Append('"');
+			sb.Append(JsonSerializer.Serialize(s, Relaxed));
 		}
 	}
 }
