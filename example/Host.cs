@@ -1,16 +1,25 @@
 // The host: does Unity's part for the game (loads the first scene, runs the frames) and lets a person use the screen.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Net.Http;
 using System.Text;
+using System.Text.Json;
+using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static class Host
 {
 	public const float FrameTime = 1f / 30f;
+
+	static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
+	static ConcurrentQueue<string> pushes = new ConcurrentQueue<string>();
+	static CancellationTokenSource pushWatch;
 
 	/// <summary>Points the game at its servers and loads the first scene.</summary>
 	public static void Boot(string webUrl, string gameHost, string prefsPath, string scene = null)
@@ -25,6 +34,33 @@ public static class Host
 		CommOptions.ServerDefine.setAddressToDefault();
 		Scenes.Register();
 		Engine.LoadSceneNow(scene ?? Scenes.Names[0]);
+		WatchPushes();
+	}
+
+	/// <summary>The phone's push plug-in: registers this game's push id, then fetches its pushes from the web stand-in every second.</summary>
+	static void WatchPushes()
+	{
+		pushWatch?.Cancel();
+		var queue = pushes = new ConcurrentQueue<string>();
+		GameObject receiver = GameObject.Find("AndroidManager");
+		if (receiver == null) return;
+		string id = Guid.NewGuid().ToString("N"), url = ProcessManager.WEB_URL + "push/fetch";
+		receiver.SendMessage("OnRegistered", id);
+		var stop = pushWatch = new CancellationTokenSource();
+		Task.Run(async () =>
+		{
+			while (!stop.IsCancellationRequested)
+			{
+				try
+				{
+					HttpResponseMessage answer = await http.PostAsync(url, new StringContent(id), stop.Token);
+					foreach (string push in JsonSerializer.Deserialize<string[]>(await answer.Content.ReadAsStringAsync()))
+						queue.Enqueue(push);
+				}
+				catch (Exception) { }
+				await Task.Delay(1000);
+			}
+		});
 	}
 
 	/// <summary>Runs frames for a while, or until the condition holds; true when it held.</summary>
@@ -34,6 +70,8 @@ public static class Host
 		for (float t = 0; t < seconds; t += FrameTime)
 		{
 			if (until != null && until()) return true;
+			while (pushes.TryDequeue(out string push))
+				GameObject.Find("AndroidManager")?.SendMessage("OnMessage", push);
 			Engine.Tick(FrameTime);
 			System.Threading.Thread.Sleep(realTime ? Math.Max(0, (int)(t * 1000 + FrameTime * 1000 - clock.ElapsedMilliseconds)) : 5);
 		}

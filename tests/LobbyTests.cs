@@ -38,12 +38,6 @@ public class LobbyTests
 		play.Lobby(login);
 	}
 
-	/// <summary>What DBComm.InviteRoom sends: From, To, room_id, channel (the inviter's port), coin, from_name.</summary>
-	static string Invitation(string to, int coin)
-	{
-		return "{\"From\":\"20001\",\"To\":\"" + to + "\",\"room_id\":\"77\",\"channel\":11023,\"coin\":" + coin + ",\"from_name\":\"Frank F\"}";
-	}
-
 	[Fact]
 	public void L1_LobbyShowsBalancesRankAndLevelsAndKeepsJackpotAndCountsFresh()
 	{
@@ -200,9 +194,9 @@ public class LobbyTests
 	{
 		using (var play = new Play())
 		{
-			string me = play.Account("erin01", "Erin E");
+			string me = play.Account("erin01", "Erin E"), frank = play.Account("frank1", "Frank F");
 			play.Lobby("erin01");
-			Host.Push("AndroidManager", "OnMessage", Invitation(me, 1000));
+			play.Invite(frank, me, "77", 11023, 1000);
 			play.Until(() => Play.Shown("Popup_Invite(Clone)"));
 			Assert.Equal(Play.Text("Invite1") + "Frank F" + Play.Text("Invite2"), TextOf("m_message"));
 			Host.Press("Popup_Invite(Clone)", "OnClickOk");
@@ -210,7 +204,8 @@ public class LobbyTests
 			Assert.Equal((CommOptions.ConnectionMode.InvitePublic, "77", 11023, play.Settings.GameHost),
 				(ServerDefine.connectionMode, ServerDefine.targetRoomId, ServerDefine.Port, ServerDefine.Address));
 
-			Host.Push("AndroidManager", "OnMessage", Invitation(me, 1000));
+			play.Invite(frank, me, "77", 11023, 1000);
+			play.Until(() => !play.PushesWaiting());
 			Host.Run(1f, null, false);
 			Assert.False(Play.Shown("Popup_Invite(Clone)"));
 		}
@@ -221,7 +216,7 @@ public class LobbyTests
 	{
 		using (var play = new Play())
 		{
-			string me = play.Account("erin01", "Erin E", 50);		// under level 1's bet of 100
+			string me = play.Account("erin01", "Erin E", 50), frank = play.Account("frank1", "Frank F");		// under level 1's bet of 100
 			play.Lobby("erin01");
 			Assert.All(new[] { 1, 2, 3, 4, 5, 6 }, n => Assert.True(Locked(n)));
 			Host.Press("UI_ListItem_LevelInfo1", "go");
@@ -232,7 +227,7 @@ public class LobbyTests
 			Assert.Equal(Play.Text("NotEnoughCoins"), play.Message());
 			Assert.False(Play.Shown("Popup_PrivateRoom(Clone)"));
 
-			Host.Push("AndroidManager", "OnMessage", Invitation(me, 100));
+			play.Invite(frank, me, "77", 10023, 100);
 			play.Until(() => Play.Shown("Popup_Invite(Clone)"));
 			Host.Press("Popup_Invite(Clone)", "OnClickOk");
 			Assert.Equal(Play.Text("NotEnoughCoins"), play.Message());

@@ -43,6 +43,16 @@ public class Play : IDisposable
 		return a.AccountId;
 	}
 
+	/// <summary>An invitation as a player at a table sends it (DBComm.InviteRoom); the server pushes it to the invited account's game.</summary>
+	public void Invite(string from, string to, string room, int port, int coin)
+	{
+		bool sent = false;
+		new GameObject("DBComm").AddComponent<DBComm>().InviteRoom(from, to, room, port, coin, Store.ById(from).Name, () => sent = true, null);
+		Until(() => sent);
+	}
+
+	public bool PushesWaiting() { lock (Store.Sync) return Store.Pushes.Count > 0; }
+
 	/// <summary>Logs in from the title and waits for the lobby's main panel.</summary>
 	public void Lobby(string login)
 	{

@@ -1,5 +1,6 @@
 extern alias server;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using FreeNet;
@@ -7,6 +8,7 @@ using LormeTec;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Json = Facebook.MiniJSON.Json;
 
 /// <summary>The room's jobs R4-R9 (JOBS.md): chat, invite, leave, connection watch, jackpot, auto play and debug view.</summary>
 public class RoomExtrasTests
@@ -122,6 +124,7 @@ public class RoomExtrasTests
 		play.Store.Friends.Add(new server::Server.Friendship { From = me, To = frank, Accepted = true });
 		play.Store.Friends.Add(new server::Server.Friendship { From = gina, To = me, Accepted = true });
 		play.Store.Friends.Add(new server::Server.Friendship { From = hank, To = me });		// asked, not a friend yet
+		play.Store.ById(frank).GcmKey = "frank-phone";
 		PlayManager pm = Sit(play, "erin01");
 		using Seat seat = Join(play, gina, "Gina G");
 		play.Until(() => pm.players[0].playerId == gina);
@@ -132,10 +135,10 @@ public class RoomExtrasTests
 		Assert.Equal("Frank F", item.userName.text);
 
 		Host.Press("InviteFriendListItem(Clone)", "onInviteButton");
-		play.Until(() => play.Store.Invites.Count > 0 && Play.Shown("popup1"));
+		play.Until(() => play.PushesWaiting() && Play.Shown("popup1"));
 		Assert.False(item.inviteButton.interactable);
-		var sent = Assert.Single(play.Store.Invites);
-		Assert.Equal((me, frank, "1", Port, 100L, "Erin E"), (sent.From, sent.To, sent.RoomId, sent.Channel, sent.Coin, sent.FromName));
+		var sent = (Dictionary<string, object>)Json.Deserialize(Assert.Single(play.Store.Pushes["frank-phone"]));
+		Assert.Equal((me, frank, "1", (long)Port, 100L, "Erin E"), (sent["From"], sent["To"], sent["room_id"], sent["channel"], sent["coin"], sent["from_name"]));
 		Assert.Equal((Play.Text("Done"), Play.Text("Success")), (pm.popup1.title.text, pm.popup1.content.text));
 	}
 

@@ -53,17 +53,6 @@ namespace Server
 		public int Status;  // 1 sent, 2 called by the receiver, 3 agreed by the sender, 0 done, 4 refused
 	}
 
-	public class Invite
-	{
-		public string From = "";
-		public string To = "";
-		public string RoomId = "";
-		public int Channel;
-		public long Coin;
-		public string FromName = "";
-		public DateTime Time;
-	}
-
 	public class Store
 	{
 		public readonly object Sync = new object();
@@ -87,7 +76,8 @@ namespace Server
 		public readonly List<Friendship> Friends = new List<Friendship>();
 		public readonly List<Mail> Mails = new List<Mail>();
 		public readonly List<Gift> Gifts = new List<Gift>();
-		public readonly List<Invite> Invites = new List<Invite>();
+		// The push service's part: each device's (gcm_key's) pushes, waiting for it to fetch them.
+		public readonly Dictionary<string, List<string>> Pushes = new Dictionary<string, List<string>>();
 
 		int nextAccount = 10001;
 		int nextMail = 1;
