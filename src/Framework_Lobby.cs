@@ -38,6 +38,7 @@ public class Framework_Lobby : MonoBehaviour
 		}
 		m_panels[(int)PanelMode.Main].SetVisible(true);
 
+		ProcessManager.Instance.ReqGetUserInfo(USER.MyInfo.accountId);		// 방에서 바뀐 코인
 		InvokeRepeating("RequestLobbyInfo", 0f, REFRESH_TIME);
 	}
 

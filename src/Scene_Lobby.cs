@@ -51,6 +51,8 @@ public static class Scene_Lobby
 		Panel_Lobby_FriendsList friends = Panel<Panel_Lobby_FriendsList>(canvas);
 		friends.ListItem_Friend = Scenes.Item<UI_ListItem_FriendInfo>("UI_ListItem_FriendInfo");
 		UI_ListItem_FriendInfo friendItem = friends.ListItem_Friend.GetComponent<UI_ListItem_FriendInfo>();
+		friendItem.txt_accept.transform.SetParent(friendItem.btn_accept.transform, false);		// 글자는 버튼 안에
+		friendItem.txt_refusal.transform.SetParent(friendItem.btn_refusal.transform, false);
 		friendItem.btn_accept.gameObject.SetActive(false);		// 요청받은 친구에게만 켜짐
 		friendItem.btn_refusal.gameObject.SetActive(false);
 		friendItem.m_waiting.gameObject.SetActive(false);		// 내가 요청한 친구에게만 켜짐

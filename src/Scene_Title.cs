@@ -21,8 +21,12 @@ public static class Scene_Title
 		framework.m_panelRegister = Scenes.Add<Panel_Title_Register>("Panel_Title_Register", canvas, false);
 
 		Popup_FacebookLogin facebook = Scenes.Add<Popup_FacebookLogin>("Popup_FacebookLogin", canvas, false);
+		Scenes.Add<Button>("ButtonYes", facebook.transform);
+		Scenes.Add<Button>("ButtonNo", facebook.transform);
 		facebook.p_FacebookEmail = Scenes.Add<Popup_FacebookEmail>("Popup_FacebookEmail", canvas, false).gameObject;
+		Scenes.Add<Button>("ButtonOK", facebook.p_FacebookEmail.transform);
 		facebook.p_FacebookName = Scenes.Add<Popup_FacebookName>("Popup_FacebookName", canvas, false).gameObject;
+		Scenes.Add<Button>("ButtonOK", facebook.p_FacebookName.transform);
 		main.p_FacebookLogin = facebook.gameObject;
 
 		UpdateManager updater = Scenes.Add<UpdateManager>("UpdateManager", canvas);
@@ -32,7 +36,11 @@ public static class Scene_Title
 		updater.panel_checking = check.m_txtCheking.gameObject;
 		updater.panel_update = Scenes.Obj("Update", check.transform, false);
 		check.m_txtUpdate = Scenes.Add<Text>("TextUpdate", updater.panel_update.transform);
+		Scenes.Add<Button>("ButtonUpdate", updater.panel_update.transform);
+		Scenes.Add<Button>("ButtonExit", updater.panel_update.transform);
 		updater.panel_error = Scenes.Obj("Error", check.transform, false);
+		Scenes.Add<Button>("ButtonRetry", updater.panel_error.transform);
+		Scenes.Add<Button>("ButtonExit", updater.panel_error.transform);
 		updater.panel_Inspect = Scenes.Obj("Inspect", check.transform, false);
 		updater.Text_Inspect = Scenes.Add<Text>("TextInspect", updater.panel_Inspect.transform);
 

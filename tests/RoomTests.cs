@@ -287,6 +287,7 @@ public class RoomTests
 		Assert.Equal("You lost all money", Pm.popup1.content.text);
 		Host.Press("popup1", "onOkPressed");
 		In(play, "Lobby");
+		play.Until(() => Host.Find("m_textCoin").GetComponent<UnityEngine.UI.Text>().text == "0");     // the lobby asks for my coins
 	}
 
 	[Fact]

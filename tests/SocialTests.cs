@@ -55,6 +55,7 @@ public class SocialTests
 			Assert.True(Shown<UI_ListItem_FriendInfo>(Row(FriendRow, "Erin E")).m_waiting.gameObject.activeSelf);
 			var bobRow = Shown<UI_ListItem_FriendInfo>(Row(FriendRow, "Bob B"));
 			Assert.False(bobRow.btn_accept.gameObject.activeSelf || bobRow.m_waiting.gameObject.activeSelf);
+			Assert.False(bobRow.txt_accept.gameObject.activeInHierarchy || bobRow.txt_refusal.gameObject.activeInHierarchy);
 
 			Host.Press(Row(FriendRow, "Carol C"), "OnClickAccept");
 			play.Until(() => play.Store.Link(me, carol).Accepted && !carolRow.btn_accept.gameObject.activeSelf);

@@ -25,14 +25,21 @@ public class TitleTests
 	}
 
 	[Fact]
-	public void NewerVersionShowsTheUpdatePanel()
+	public void ForcedNewerVersionShowsTheUpdatePanelAndAnOptionalOneLetsThePlayerIn()
 	{
 		using (var play = new Play())
 		{
 			play.Settings.Version = 47;
+			play.Settings.Forced = true;
 			play.Until(() => Play.Shown("Update"));
+			Assert.Contains("Update/ButtonUpdate: button\n      Update/ButtonExit: button", Host.Screen());
 			Host.Press("UpdateManager", "OnClickUpdate");
 			Assert.Equal("http://127.0.0.1:" + play.Settings.WebPort + "/download", UnityEngine.Application.lastOpenedURL);
+		}
+		using (var play = new Play())
+		{
+			play.Settings.Version = 47;
+			play.Until(() => !Play.Shown("Splash") && !Play.Shown("Panel_VersionCheck"));
 		}
 	}
 
@@ -42,6 +49,7 @@ public class TitleTests
 		using (var play = new Play(serverUp: false))
 		{
 			play.Until(() => Play.Shown("Error"));
+			Assert.Contains("Error/ButtonRetry: button\n      Error/ButtonExit: button", Host.Screen());
 			play.StartServer();
 			Host.Press("UpdateManager", "OnClickRetry");
 			play.Until(() => !Play.Shown("Panel_VersionCheck"));
