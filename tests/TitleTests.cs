@@ -95,7 +95,7 @@ public class TitleJobsTests
 			play.Login("carol7", "secret7");
 			play.Until(() => GameManager.Instance.GetCurrentSceneName() == "Lobby");
 			Assert.Equal("Carol C", USER.MyInfo.name);
-			Assert.Equal("carol7", UnityEngine.PlayerPrefs.GetString(PREF.LastLoginId));
+			Assert.Equal("carol7", UnityEngine.PlayerPrefs.GetString(PREF.LastLoginId, ""));
 		}
 	}
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public void Apply() { }
 	}
 	public class Sprite : Object
 	{
@@ -22,14 +21,12 @@ namespace UnityEngine
 		public Material() { }
 		public Material(Shader shader) { this.shader = shader; }
 		public Shader shader { get; set; }
-		public Color color { get; set; } = Color.white;
 		public bool SetPass(int pass) { return true; }
 	}
 	public class Font : Object { }
-	public class AudioClip : Object { public float length { get; set; } }
+	public class AudioClip : Object { }
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() { return new T(); }
 	}
 
 	public class AudioSource : Behaviour
@@ -37,12 +34,9 @@ namespace UnityEngine
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
-		public bool mute { get; set; }
-		public bool playOnAwake { get; set; }
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip c) { }
 		public void PlayOneShot(AudioClip c, float volume) { }
 	}
@@ -52,21 +46,11 @@ namespace UnityEngine
 		static Camera main_;
 		public static Camera main { get { return main_ ?? (main_ = new GameObject("Main Camera").AddComponent<Camera>()); } }
 		public bool orthographic { get; set; } = true;
-		public float orthographicSize { get; set; } = 5f;
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 	}
 
 	public class Canvas : Behaviour
 	{
 		public float scaleFactor { get; set; } = 1f;
-		public int sortingOrder { get; set; }
-	}
-	public class CanvasGroup : Behaviour
-	{
-		public float alpha { get; set; } = 1f;
-		public bool interactable { get; set; } = true;
-		public bool blocksRaycasts { get; set; } = true;
 	}
 
 	/// <summary>Plays nothing; raises the animation events set up for a state or trigger, after their delay.</summary>
@@ -75,8 +59,6 @@ namespace UnityEngine
 		/// <summary>The state the animator enters when it is enabled.</summary>
 		public string entryState;
 		Dictionary<string, List<(string method, float delay)>> events = new Dictionary<string, List<(string, float)>>();
-		Dictionary<string, object> parameters = new Dictionary<string, object>();
-		public float speed { get; set; } = 1f;
 		public string lastState { get; private set; }
 
 		/// <summary>Sets up an animation event: when the state plays or the trigger is set, the method is sent to this object.</summary>
@@ -92,15 +74,8 @@ namespace UnityEngine
 			foreach (var (method, delay) in list) Engine.After(delay, this, () => { if (isActiveAndEnabled) SendMessage(method, SendMessageOptions.DontRequireReceiver); });
 		}
 		void OnEnable() { if (entryState != null) Raise(entryState); }
-		public void SetTrigger(string name) { parameters[name] = true; Raise(name); }
-		public void ResetTrigger(string name) { parameters.Remove(name); }
-		public void SetBool(string name, bool value) { parameters[name] = value; if (value) Raise(name); }
-		public bool GetBool(string name) { return parameters.TryGetValue(name, out var v) && v is bool b && b; }
-		public void SetInteger(string name, int value) { parameters[name] = value; }
-		public void SetFloat(string name, float value) { parameters[name] = value; }
+		public void SetTrigger(string name) { Raise(name); }
 		public void Play(string state) { Raise(state); }
-		public void Play(string state, int layer, float normalizedTime) { Raise(state); }
-		public void Rebind() { }
 		public void Stop() { }
 	}
 
@@ -108,9 +83,7 @@ namespace UnityEngine
 	{
 		public bool isPlaying { get; private set; }
 		public bool Play() { isPlaying = false; return true; }
-		public bool Play(string name) { return Play(); }
 		public void Rewind() { }
-		public void Stop() { isPlaying = false; }
 	}
 
 	/// <summary>Immediate-mode drawing: nothing is drawn.</summary>

@@ -13,8 +13,6 @@ namespace UnityEngine
 		string objName = "";
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && !Alive(this)); }
@@ -31,7 +29,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (Alive(obj)) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (Alive(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -39,20 +36,9 @@ namespace UnityEngine
 		}
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Clone(original, parent); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			T c = (T)Cloner.Clone(original, null);
-			Transform t = (c as GameObject)?.transform ?? (c as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return c;
-		}
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate<Object>(original, position, rotation); }
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var list = new List<Object>();
@@ -67,7 +53,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
@@ -75,11 +60,8 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool selfActive = true;
 		internal bool keepOnLoad;
-		internal bool awakened;
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -94,8 +76,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return !destroyed && selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
-		public bool isStatic { get; set; }
 
 		internal void Attach(Component c)
 		{
@@ -124,7 +104,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
@@ -141,15 +120,6 @@ namespace UnityEngine
 			list.AddRange(go.components.OfType<T>());
 			foreach (Transform child in go.transform.children) Collect(child.gameObject, inactive, list);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null && !c.Equals(null)) return c;
-			}
-			return default(T);
-		}
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -162,11 +132,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object value = null)
-		{
-			foreach (var mb in GetComponentsInChildren<MonoBehaviour>()) Engine.CallByName(mb, methodName, value);
-		}
-		public bool CompareTag(string t) { return tag == t; }
 
 		public static GameObject Find(string name)
 		{
@@ -183,8 +148,6 @@ namespace UnityEngine
 			}
 			return Engine.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindWithTag(string tag) { return Engine.AllObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 	}
 
 	public class Component : Object
@@ -193,21 +156,12 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go?.transform; } }
 		public override string name { get { return go != null ? go.name : base.name; } set { if (go != null) go.name = value; else base.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { go.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object value = null) { go.BroadcastMessage(methodName, value); }
 		public bool CompareTag(string t) { return go.tag == t; }
 	}
 
@@ -239,11 +193,8 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
 		public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
-		public void SetSiblingIndex(int i) { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(Math.Min(i, parentT.children.Count), this); } }
-		public void DetachChildren() { foreach (var c in children.ToList()) c.SetParent(null); }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -270,11 +221,9 @@ namespace UnityEngine
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
 		public Vector3 lossyScale { get { return parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p)
@@ -284,11 +233,8 @@ namespace UnityEngine
 		}
 		public void Translate(Vector3 v) { position += rotation * v; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 v, Space space) { if (space == Space.World) position += v; else Translate(v); }
 		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
-		public void LookAt(Vector3 target) { }
 
 		public Transform Find(string path)
 		{
@@ -306,20 +252,13 @@ namespace UnityEngine
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return GetEnumerator(); }
 	}
 
-	public enum Space { World, Self }
-
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 offsetMin { get; set; }
-		public Vector2 offsetMax { get; set; }
 		public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size); }
-		public enum Axis { Horizontal, Vertical }
 	}
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
 		internal readonly List<Coroutine> routines = new List<Coroutine>();
 		internal readonly List<Engine.Invocation> invokes = new List<Engine.Invocation>();
 
-		public bool useGUILayout { get; set; }
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.Start(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -37,8 +34,6 @@ namespace UnityEngine
 		}
 		public void CancelInvoke() { invokes.Clear(); }
 		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-		public bool IsInvoking() { return invokes.Count > 0; }
-		public bool IsInvoking(string methodName) { return invokes.Any(i => i.method == methodName); }
 	}
 
 	public sealed class Coroutine : YieldInstruction
@@ -53,7 +48,6 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
@@ -72,12 +66,6 @@ namespace UnityEngine
 		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
 		public override bool keepWaiting { get { return !predicate(); } }
 	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-		public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting { get { return predicate(); } }
-	}
 
 	/// <summary>The player loop the host drives: one Tick a frame.</summary>
 	public static class Engine
@@ -93,7 +81,6 @@ namespace UnityEngine
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Timed> destroys = new List<Timed>();
-		static readonly Queue<Action> posted = new Queue<Action>();
 		static List<MonoBehaviour> loading;
 		static string pendingScene;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -123,11 +110,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in Roots()) DestroyNow(go);
 			coroutines.Clear(); destroys.Clear(); timers.Clear(); pendingScene = null; Application.quitRequested = false;
-			lock (posted) posted.Clear();
 		}
-
-		/// <summary>Runs an action on the main thread, before the next frame's scripts.</summary>
-		public static void Post(Action action) { lock (posted) posted.Enqueue(action); }
 
 		public static void LoadScene(string name)
 		{
@@ -154,12 +137,6 @@ namespace UnityEngine
 		public static void Tick(float deltaTime)
 		{
 			Time.Advance(deltaTime);
-			while (true)
-			{
-				Action a;
-				lock (posted) { if (posted.Count == 0) break; a = posted.Dequeue(); }
-				Guard(a);
-			}
 			var live = Behaviours();
 			foreach (var mb in live) if (mb && mb.isActiveAndEnabled && !mb.started) { mb.started = true; CallLife(mb, "Start"); }
 			foreach (var mb in live) if (mb && mb.isActiveAndEnabled && mb.started) Call(mb, "Update", null);
@@ -343,7 +320,6 @@ namespace UnityEngine
 			if (w is float due) return Time.time >= due;
 			if (w is CustomYieldInstruction y) return !y.keepWaiting;
 			if (w is WWW www) return www.isDone;
-			if (w is AsyncOperation op) return op.isDone;
 			if (w is Coroutine other) return other.done;
 			return true;
 		}
@@ -357,11 +333,5 @@ namespace UnityEngine
 				Step(c);
 			}
 		}
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 }

@@ -26,19 +26,10 @@ namespace UnityEngine
 	{
 		/// <summary>Where the log goes; the console by default.</summary>
 		public static Action<string> Output = s => Console.WriteLine(s);
-		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Output(Convert.ToString(message)); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Output("Warning: " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Output("Error: " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception e) { Output("Exception: " + e); }
-		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
-		public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void Break() { }
 	}
 
 	/// <summary>Player prefs kept in a file (PlayerPrefs.path), written on Save.</summary>
@@ -65,14 +56,9 @@ namespace UnityEngine
 		public static void Reload() { values = null; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(); }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int def) { return Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : def; }
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float def = 0f) { return Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : def; }
 		public static void SetString(string key, string value) { Values[key] = value ?? ""; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string def) { return Values.TryGetValue(key, out var v) ? v : def; }
 		public static void Save()
 		{
@@ -82,18 +68,14 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public string text { get; private set; } = "";
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 	}
 
 	/// <summary>Loads text assets from the Resources folder (Resources.root).</summary>
 	public static class Resources
 	{
 		public static string root = "Resources";
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(root, path));
@@ -115,17 +97,11 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static string dataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-data");
 		public static string persistentDataPath { get; set; } = Path.Combine(Path.GetTempPath(), "unity-persistent");
-		public static string version { get; set; } = "1.0";
-		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return true; } }
-		public static bool runInBackground { get; set; }
-		public static string loadedLevelName { get { return Engine.CurrentScene; } }
 		/// <summary>What the last OpenURL asked for, and whether Quit was called.</summary>
 		public static string lastOpenedURL;
 		public static bool quitRequested;
 		public static void OpenURL(string url) { lastOpenedURL = url; Debug.Log("OpenURL " + url); }
 		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
-		public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
 	}
 
 	public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, A = 97, Mouse0 = 323 }
@@ -138,11 +114,9 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; set; }
 		public static void PressKey(KeyCode key) { down.Add(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetMouseButtonDown(int b) { return buttonsDown.Contains(b); }
 		public static bool GetMouseButtonUp(int b) { return buttonsUp.Contains(b); }
 		public static bool GetMouseButton(int b) { return buttonsHeld.Contains(b); }
-		public static int touchCount { get { return 0; } }
 		internal static void EndFrame() { down.Clear(); buttonsDown.Clear(); buttonsUp.Clear(); }
 	}
 
@@ -150,11 +124,7 @@ namespace UnityEngine
 	{
 		public static int width { get; set; } = 720;
 		public static int height { get; set; } = 1280;
-		public static int sleepTimeout { get; set; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class SystemInfo
 	{
@@ -188,12 +158,9 @@ namespace UnityEngine
 		public byte[] bytes { get { return finished ? body : new byte[0]; } }
 		public string text { get { return finished ? Encoding.UTF8.GetString(body) : ""; } }
 		public Texture2D texture { get { return new Texture2D(2, 2); } }
-		public float progress { get { return finished ? 1f : 0f; } }
 		public ThreadPriority threadPriority { get; set; }
-		public Dictionary<string, string> responseHeaders { get; } = new Dictionary<string, string>();
 
 		public WWW(string url) : this(url, null, null) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -232,8 +199,6 @@ namespace UnityEngine
 		public T GetStatic<T>(string field) { return default(T); }
 		public T Call<T>(string method, params object[] args) { return default(T); }
 		public void Call(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return default(T); }
-		public void CallStatic(string method, params object[] args) { }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
@@ -244,7 +209,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name { get; internal set; }
-		public bool isLoaded { get { return true; } }
 	}
 
 	public static class SceneManager
