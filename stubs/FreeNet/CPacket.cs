@@ -32,7 +32,6 @@ namespace FreeNet
 		}
 
 		public short pop_protocol_id() { protocol_id = pop_int16(); return protocol_id; }
-		public byte pop_byte() { return buffer[position++]; }
 		public short pop_int16() { short v = BitConverter.ToInt16(Take(2), 0); return v; }
 		public int pop_int32() { return BitConverter.ToInt32(Take(4), 0); }
 		public long pop_int64() { return BitConverter.ToInt64(Take(8), 0); }
@@ -48,12 +47,8 @@ namespace FreeNet
 			return b;
 		}
 
-		public void push(byte data) { buffer.Add(data); }
 		public void push(short data) { buffer.AddRange(BitConverter.GetBytes(data)); }
 		public void push(int data) { buffer.AddRange(BitConverter.GetBytes(data)); }
-		public void push_int16(short data) { push(data); }
-		public void push_int32(int data) { push(data); }
-		public void push_int(int data) { push(data); }
 		public void push_int64(long data) { buffer.AddRange(BitConverter.GetBytes(data)); }
 		public void push(string data)
 		{

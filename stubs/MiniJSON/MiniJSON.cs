@@ -111,20 +111,12 @@ namespace Facebook.MiniJSON
 				}
 				sb.Append(']');
 			}
-			else if (value is char c)
-			{
-				WriteString(sb, c.ToString());
-			}
-			else if (value is float f)
-			{
-				WriteDouble(sb, f);
-			}
 			else if (value is double d)
 			{
 				WriteDouble(sb, d);
 			}
 			else if (value is sbyte || value is byte || value is short || value is ushort || value is int || value is uint
-				|| value is long || value is ulong || value is decimal)
+				|| value is long || value is ulong)
 			{
 				sb.Append(((IFormattable)value).ToString(null, CultureInfo.InvariantCulture));
 			}

@@ -58,13 +58,11 @@ namespace SimpleJSON
 				if (long.TryParse(Value, NumberStyles.Integer, Inv, out l)) return l;
 				return (long)AsDouble;
 			}
-			set { Value = value.ToString(Inv); }
 		}
 
 		public float AsFloat
 		{
 			get { return (float)AsDouble; }
-			set { Value = value.ToString(Inv); }
 		}
 
 		public double AsDouble
@@ -74,18 +72,6 @@ namespace SimpleJSON
 				double d;
 				return double.TryParse(Value, NumberStyles.Float, Inv, out d) ? d : 0.0;
 			}
-			set { Value = value.ToString("R", Inv); }
-		}
-
-		public bool AsBool
-		{
-			get
-			{
-				bool b;
-				if (bool.TryParse(Value, out b)) return b;
-				return AsDouble != 0.0;
-			}
-			set { Value = value ? "true" : "false"; }
 		}
 
 		/// <summary>True for a missing key or a JSON null.</summary>

@@ -8,17 +8,13 @@ namespace DigitalRuby.Tween
 	public interface ITween
 	{
 		object Key { get; }
-		TweenState State { get; }
 		bool Update(float elapsedTime);
 		void Stop(TweenStopBehavior stopBehavior);
 	}
 
 	public interface ITween<T> : ITween where T : struct
 	{
-		T StartValue { get; }
-		T EndValue { get; }
 		T CurrentValue { get; }
-		float CurrentProgress { get; }
 	}
 
 	public class Tween<T> : ITween<T> where T : struct
@@ -35,21 +31,19 @@ namespace DigitalRuby.Tween
 		public T StartValue { get; private set; }
 		public T EndValue { get; private set; }
 		public T CurrentValue { get; private set; }
-		public float CurrentProgress { get; private set; }
 
 		public void Start(T start, T end, float duration, Func<float, float> scaleFunc, Action<ITween<T>> progress, Action<ITween<T>> completion)
 		{
 			StartValue = start; EndValue = end; CurrentValue = start;
 			this.duration = duration; scale = scaleFunc ?? TweenScaleFunctions.Linear;
 			this.progress = progress; this.completion = completion;
-			elapsed = 0f; CurrentProgress = 0f;
+			elapsed = 0f;
 			State = TweenState.Running;
 			Update(0f);
 		}
 
 		void Set(float t)
 		{
-			CurrentProgress = t;
 			CurrentValue = lerp(this, StartValue, EndValue, scale(t));
 			progress?.Invoke(this);
 		}
@@ -73,7 +67,6 @@ namespace DigitalRuby.Tween
 		{
 			if (State == TweenState.Stopped) return;
 			State = TweenState.Stopped;
-			if (stopBehavior == TweenStopBehavior.Complete) { Set(1f); completion?.Invoke(this); }
 		}
 	}
 
