@@ -33,7 +33,6 @@ namespace Server
 		public int Id;
 		public string From = "";
 		public string To = "";
-		public string Title = "";
 		public string Text = "";
 		public string Item = "";
 		public DateTime Time;
@@ -45,7 +44,6 @@ namespace Server
 		public int Id;
 		public string From = "";
 		public string To = "";
-		public string Title = "";
 		public string Message = "";
 		public string ItemType = "";
 		public long Amount;
