@@ -46,6 +46,9 @@ public class AdManager : MonoBehaviour {
         setRewardedCallbacks(onComplete, onNotComplete);
         if (this.isRewardedAdReady() == true) {
             HZIncentivizedAd.Show();
+        } else {
+            if (onNotComplete != null)
+                onNotComplete.Invoke();
         }
     }
 

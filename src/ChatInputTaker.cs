@@ -14,6 +14,7 @@ public class ChatInputTaker : MonoBehaviour
 	
 	private TouchScreenKeyboard keyboard;
 	private int keyboardsize;
+	private Coroutine entering;
 	
 	private void Update () 
 	{
@@ -63,6 +64,8 @@ public class ChatInputTaker : MonoBehaviour
 	{
 		panel.SetActive(false);
 		keyboard = null;
+		if (entering != null)
+			StopCoroutine(entering);
 	}
 	
 	public void open(UnityEngine.Events.UnityAction<string> onDone)
@@ -75,7 +78,7 @@ public class ChatInputTaker : MonoBehaviour
 		
 		panel.SetActive(true);
 		keyboard = TouchScreenKeyboard.Open(string.Empty);
-		StartCoroutine(enterText(keyboard, onDone));
+		entering = StartCoroutine(enterText(keyboard, onDone));
 	}
 	
 	IEnumerator enterText(TouchScreenKeyboard k, UnityEngine.Events.UnityAction<string> onDone)
@@ -101,9 +104,9 @@ public class ChatInputTaker : MonoBehaviour
 	{
 		using(AndroidJavaClass cls_unityplayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 		{
-			AndroidJavaObject cls_activity = cls_unityplayer.GetStatic<AndroidJavaObject>("currentActivity");
-			AndroidJavaObject cls_contentview = cls_activity.Get<AndroidJavaObject>("mUnityPlayer").Call<AndroidJavaObject>("getView");
-
+			using (AndroidJavaObject cls_activity = cls_unityplayer.GetStatic<AndroidJavaObject>("currentActivity"))
+			using (AndroidJavaObject cls_player = cls_activity.Get<AndroidJavaObject>("mUnityPlayer"))
+			using (AndroidJavaObject cls_contentview = cls_player.Call<AndroidJavaObject>("getView"))
 			using (AndroidJavaObject cls_rect = new AndroidJavaObject("android.graphics.Rect"))
 			{
 				cls_contentview.Call("getWindowVisibleDisplayFrame", cls_rect);

@@ -83,6 +83,10 @@ public class CountDownTimer : MonoBehaviour
 			{
 				eventTime = TimerEvents[eventPosition].triggerTime;
 			}
+			else
+			{
+				eventTime = -999;
+			}
 		}
 		
 		count = countToGo;

@@ -108,6 +108,8 @@ public class DragMover : MonoBehaviour
     {
         if (!on) return;
 
+        stopMove();
+        deltaPos = transform.position - startingPosition;
         StartCoroutine(startMoveToStartPosJob());
     }
 

@@ -50,9 +50,9 @@ public class ImageManager : MonoBehaviour
 						Debug.Log("Profile Image Load Fail : " + www.error);
 					}else{
 						sp = Sprite.Create(www.texture, new Rect(0,0, www.texture.width, www.texture.height) , new Vector2(0.5f, 0.5f) );
+						m_spritesDic.Add(m_urlList[0].url, sp);
 					}
 					
-					m_spritesDic.Add(m_urlList[0].url, sp);
 					m_urlList[0].sendSprite (sp);
 				}
 				

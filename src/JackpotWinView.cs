@@ -45,7 +45,7 @@ public class JackpotWinView : MonoBehaviour
 
     IEnumerator WinMoneyAniJob()
     {
-        int showmoney = 0;
+        long showmoney = 0;
         float timer = 0.0f;
         float timeToGo = 3;
 
@@ -62,7 +62,7 @@ public class JackpotWinView : MonoBehaviour
 
             float r = Helper.Easer.quint(timer, 0.0f, 1.0f, timeToGo);
 
-            showmoney = (int)(winMoney * r);
+            showmoney = (long)(winMoney * r);
 
             winMoneyText.text = string.Format("{0:N0}", showmoney);
 

@@ -82,7 +82,9 @@ public class NetKeeper : MonoBehaviour {
 	{
 		if ( paused ) {
 			base.StopAllCoroutines ();
-		} else {
+			work = null;
+		} else if ( null == work ) {
+			StartWork ();
 		}
 	}
 }

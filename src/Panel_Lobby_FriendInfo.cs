@@ -29,7 +29,7 @@ public class Panel_Lobby_FriendInfo : UI_Panel {
 	{
 		m_account_id = node["account_id"];
 		m_textName.text = node["name"];
-		m_textCoin.text = UTIL.GetNumberString(node["coin"].AsInt);
+		m_textCoin.text = UTIL.GetNumberString(node["coin"].AsLong);
 		ImageManager.Instance.GetImageOfURL(node["picture"], ReceiveProfile);
 			
 		long _coin = node["coin"].AsLong;

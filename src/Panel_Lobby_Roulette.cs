@@ -30,6 +30,7 @@ public class JackpotItem
 
     public JackpotItem(int idx, Jackpot item, float num, float chance)
     {
+        this.idx = idx;
         this.item = item;
         this.num = num;
 

@@ -28,6 +28,8 @@ public class PingMark : MonoBehaviour
 
     public UnityAction onNetworkRestored;
 
+    Coroutine disconnectAni;
+
     Dictionary<string, string> _headers;
 
     public Dictionary<string, string> headers
@@ -77,7 +79,7 @@ public class PingMark : MonoBehaviour
         {
             yield return new WaitUntil(() => { return www.isDone || Time.realtimeSinceStartup - startTime >= 3.0f; });
 
-            if (www.isDone)
+            if (www.isDone && string.IsNullOrEmpty(www.error))
             {
                 Debug.Log("ping = " + www.text);
 
@@ -122,8 +124,9 @@ public class PingMark : MonoBehaviour
                 }
 
                 iconimg.sprite = Icon[1];
-                StopCoroutine(pingDisconnectAni());
-                StartCoroutine(pingDisconnectAni());
+                if (disconnectAni != null)
+                    StopCoroutine(disconnectAni);
+                disconnectAni = StartCoroutine(pingDisconnectAni());
             }
             else if (state < Icon.Length)
             {

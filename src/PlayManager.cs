@@ -574,6 +574,7 @@ public class PlayManager : MonoBehaviour {
 		PlayerActor p = playerWho (accountid);
 		if (p == null) {
 			Debug.LogError ("플레이어 정보 불일치.");
+			return;
 		}
 		p.setBet(betSize,true);
 		p.money -= betSize;

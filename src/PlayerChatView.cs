@@ -11,6 +11,7 @@ public class PlayerChatView : MonoBehaviour {
 	{
 		this.gameObject.SetActive (true);
 		chatText.text = text;
+		setAlpha (1);
 
 		StopAllCoroutines ();
 		StartCoroutine (chattingViewShowJob ());

@@ -6,7 +6,7 @@ public class PopupEffAniControl : MonoBehaviour {
 
 	public PopupEffAni popupEffani;
 
-	void OnEnabled(){
+	void OnEnable(){
 		popupEffani.On ();
 	}
 

@@ -45,7 +45,8 @@ public class PopupEffScaleAni : PopupEffAni {
 		if (!gameObject.activeInHierarchy) // if화 아직 꺼진 상태라면..
 			return;
 		isReady = false;
-		darkScreen.SetActive (false);
+		if (showDarkScreen && ShouldCloseDarkScreen)
+			darkScreen.SetActive (false);
 		if (work != null)
 			StopCoroutine (work);
 		work = StartCoroutine (popupAniJob (false, offDelegate));

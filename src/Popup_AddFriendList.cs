@@ -40,10 +40,12 @@ public class Popup_AddFriendList : MonoBehaviour
     {
         findFriendList = list;
 
+        int shown = 0;
         for (int i = 0; i < findFriendList.Length; i++)
         {
             if (USER.MyInfo.GetFriendWithAccountId(list[i].account_id) == null)
             {
+                shown++;
                 GameObject gameObj = GameObject.Instantiate(m_listItem_findFriend) as GameObject;
                 gameObj.transform.parent = m_container;
                 gameObj.transform.localScale = Vector3.one;
@@ -53,6 +55,6 @@ public class Popup_AddFriendList : MonoBehaviour
                 item.Bind(findFriendList[i]);
             }
         }
-        m_container.sizeDelta = new Vector2(m_container.rect.width, findFriendList.Length * 121 + 10);
+        m_container.sizeDelta = new Vector2(m_container.rect.width, shown * 121 + 10);
     }
 }

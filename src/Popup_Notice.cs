@@ -62,9 +62,9 @@ public class Popup_Notice : MonoBehaviour
         string key = "NoticeSkip" + notices[0].index;
         if (dontshow == true)
         {
-            // The value stored is the day of the month, e.g. 14 on the 14th, under a key such as
-            // NoticeSkip followed by the notice index.
-            PlayerPrefs.SetInt(key, DateTime.Today.Day);
+            // The value stored is today's date as a day count, under a key such as NoticeSkip
+            // followed by the notice index.
+            PlayerPrefs.SetInt(key, (int)(DateTime.Today.Ticks / TimeSpan.TicksPerDay));
             PlayerPrefs.Save();
         }
         else

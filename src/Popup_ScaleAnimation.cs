@@ -2,7 +2,7 @@
  * Scales animationTarget up when the popup is enabled and down when Off is called, using the
  * easing, duration and end scale set for each direction. Only one animation runs at a time,
  * because On and Off stop the coroutine stored in work before starting a new one. After a closing
- * animation the callback runs. When isPrefeb is set, the popup is then removed from UIManager and
+ * animation the callback runs once. When isPrefeb is set, the popup is then removed from UIManager and
  * destroyed.
  */
 using UnityEngine;
@@ -72,6 +72,7 @@ public class Popup_ScaleAnimation : PopupEffAni
         if (onDone != null)
         {
             onDone.Invoke();
+            onDone = null;
         }
         work = null;
 

@@ -7,7 +7,7 @@ using System;
 
 public class ProcessManager : MonoBehaviour
 {
-	public static string WEB_URL = "http://game-server.example/";
+	public static string WEB_URL = "https://game-server.example/";
 	private static string WEB_URL_USER_INIT { get { return WEB_URL + "Game/userinit/user_init"; } }//유저 신 - 최초 계좌 만들기
 	private static string WEB_URL_USER_INIT_FB { get { return WEB_URL + "Game/userinit/fb_login_insert"; } }//유저 페이스북 - 계좌 만들기 
 	private static string WEB_URL_USER_GET_FB { get { return WEB_URL + "Game/userinit/get_info_fb"; } }//유저 페이스북 - 계좌 가져오기 
@@ -1340,7 +1340,7 @@ public class ProcessManager : MonoBehaviour
 				g.status = item["Status"].AsInt;
 
 				if ((g.M_From.Equals(USER.MyInfo.accountId) && g.status == 2)
-						|| (g.M_To.Equals(USER.MyInfo.accountId) && g.status == 1 || g.status == 3))
+						|| (g.M_To.Equals(USER.MyInfo.accountId) && (g.status == 1 || g.status == 3)))
 				{
 					UIManager.Instance.GetPanel<Panel_Lobby_Bottom>().ReceiveMessage(true);
 					GCMMessageManager.instance.AddMessage(Lang.Instance.getValue("NewGiftMsg"));
@@ -1392,7 +1392,7 @@ public class ProcessManager : MonoBehaviour
 		else
 		{
 			JSONNode node = JSON.Parse(result.text);
-			USER.MyInfo.Deserealize((string)node);
+			USER.MyInfo.Deserealize(node.ToString());
 			GameManager.Instance.ToLobby();
 		}
 	}
@@ -1422,7 +1422,7 @@ public class ProcessManager : MonoBehaviour
 
 		string data = node.ToString().Replace("\"" + amount + "\"", amount);
 		Debug.Log("ReqSendItem : " + node.ToString());
-		byte[] jsonData = Encoding.UTF8.GetBytes(node.ToString());
+		byte[] jsonData = Encoding.UTF8.GetBytes(data);
 		AddWWW((int)WebProtocol.GIFT_SEND, new WWW(WEB_URL_GIFT_SEND, jsonData, m_headers), true);
 	}
 
@@ -1554,7 +1554,7 @@ public class ProcessManager : MonoBehaviour
 		string data = node.ToString().Replace("\"" + status + "\"", status.ToString());
 
 		Debug.Log("ReqAcceptGift : " + node.ToString());
-		byte[] jsonData = Encoding.UTF8.GetBytes(node.ToString());
+		byte[] jsonData = Encoding.UTF8.GetBytes(data);
 		AddWWW((int)WebProtocol.GIFT_ACCEPT, new WWW(WEB_URL_GIFT_ACCEPT, jsonData, m_headers), true);
 	}
 
@@ -1843,7 +1843,8 @@ public class ProcessManager : MonoBehaviour
 					spinner.Off();
 				}
 
-				m_messageQueue.RemoveAt(i);
+				mq.Value.Dispose();
+				m_messageQueue.RemoveAt(i--);
 			}
 		}
 	}

@@ -279,7 +279,7 @@ public class UIManager : MonoBehaviour
 			JSONNode link = node["link"];
 
 			string prefKey = "NoticeSkip" + idx;
-			bool todaySkip = PlayerPrefs.GetInt (prefKey, -1) == System.DateTime.Today.Day;//하루동안 보지 않기 했는지 체크
+			bool todaySkip = PlayerPrefs.GetInt (prefKey, -1) == (int)(System.DateTime.Today.Ticks / System.TimeSpan.TicksPerDay);//하루동안 보지 않기 했는지 체크
 			if(!string.IsNullOrEmpty(image) && !todaySkip)
 			{
 				noticeInfo info = new noticeInfo();
@@ -331,6 +331,8 @@ public class UIManager : MonoBehaviour
 	//마지막팝업끄기
 	public void OffLastPopup()
 	{
+		if (m_popupList.Count == 0)
+			return;
 		GameObject lastPopup = m_popupList [m_popupList.Count - 1];
 		if (lastPopup == null)
 		{

@@ -24,6 +24,7 @@ public class UI_ButtonAni : MonoBehaviour
 
     public void OnClick()
     {
+        StopAllCoroutines();
         StartCoroutine(buttonAniJob());
     }
 
@@ -37,8 +38,8 @@ public class UI_ButtonAni : MonoBehaviour
 
             if (timer >= AniTime) timer = AniTime;
 
-            // The change is 1 - AniSize, so with AniSize 1.1 the scale runs from 1.1 to 1.0. Since
-            // timer is a field, a new click also resets any running loop.
+            // The change is 1 - AniSize, so with AniSize 1.1 the scale runs from 1.1 to 1.0. A new
+            // click stops the running loop and starts over.
             float value = Helper.Easer.getCurrent(AniEasing, timer, AniSize, 1.0f - AniSize, AniTime);
             transform.localScale = new Vector3(value, value, 1.0f);
 

@@ -38,7 +38,7 @@ public class UI_ShineEffect : MonoBehaviour
             return;
         }
 
-        rotation = Helper.Easer.linear(timeCounter, 0f, rotationAmount - rotation, timeLength);
+        rotation = Helper.Easer.linear(timeCounter, 0f, rotationAmount, timeLength);
 
         float temp = Mathf.Lerp(0f, scaleAmount * 2f, timeCounter / timeLength);
         // temp runs from 0 to twice scaleAmount and PingPong folds it back. For example, with

@@ -132,7 +132,7 @@ public class UpdateManager : MonoBehaviour
     void startVersionCheckJob()
     {
         // Arms a 10-second timer that stops all coroutines and shows the error panel.
-        // CheckUpdateJob cancels it only after the response and the one-second pause.
+        // CheckUpdateJob cancels it as soon as the response arrives.
         Invoke("NetTimeOutJob", 10f);
         StartCoroutine(CheckUpdateJob());
     }
@@ -152,9 +152,9 @@ public class UpdateManager : MonoBehaviour
         WWW req = new WWW(ProcessManager.WEB_URL_VERSIONCHECK);
         yield return req;
 
-        yield return new WaitForSeconds(1f);
-
         CancelInvoke("NetTimeOutJob");
+
+        yield return new WaitForSeconds(1f);
 
         // 네트워크 상태가 좋지 않아서 에러가 났을 경우.
         if (!string.IsNullOrEmpty(req.error))
@@ -177,7 +177,7 @@ public class UpdateManager : MonoBehaviour
 
             newVersion = (int)(long)json["version"];
             updateUrl = json["FileURL"] as string;
-            forceUpdate = ((int)(long)json["forced_upgrade"]) == 0;
+            forceUpdate = ((int)(long)json["forced_upgrade"]) == 1;
             uploadDatetime = json["upload_datetime"] as string;
         }
 
@@ -191,8 +191,8 @@ public class UpdateManager : MonoBehaviour
         }
 
 
-        // With currentVersion 46, server version 47 with forced_upgrade 0 shows the update panel.
-        // Version 47 with forced_upgrade 1, or version 46, hides the check panel and lets the game
+        // With currentVersion 46, server version 47 with forced_upgrade 1 shows the update panel.
+        // Version 47 with forced_upgrade 0, or version 46, hides the check panel and lets the game
         // go on.
         if (currentVersion < newVersion && forceUpdate)
         {

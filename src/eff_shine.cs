@@ -36,7 +36,7 @@ public class eff_shine : MonoBehaviour {
             return;
         }
 
-        rotation = Easer.linear(timeCounter, 0, rotationAmount - rotation, timeLength);
+        rotation = Easer.linear(timeCounter, 0, rotationAmount, timeLength);
 
         // Lerp runs from 0 to twice the peak over the lifetime, and PingPong folds it back down.
         // For example, with a peak of 1.5, halfway gives 1.5, three quarters gives 0.75, and the

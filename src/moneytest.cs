@@ -17,7 +17,7 @@ public class moneytest : MonoBehaviour {
 
 	public void setNumber(string numtext)
 	{
-		number = long.Parse(numtext);
+		long.TryParse(numtext, out number);
 		refresh();
 	}
 

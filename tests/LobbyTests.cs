@@ -57,6 +57,11 @@ public class LobbyTests
 			play.Store.Jackpot = 6000000;
 			play.Store.LevelUsers[2] = 5;
 			play.Until(() => TextOf("m_textJackpot") == "6,000,000" && Level(3).txt_userCount.text == "5", 30f);
+
+			play.Store.Accounts[0].Coin = 3456789;
+			bool told = false;
+			ProcessManager.Instance.ReqGetUserInfoWithCallback(USER.MyInfo.accountId, () => told = true);
+			play.Until(() => told && TextOf("m_textCoin") == "3.46M");
 		}
 	}
 

@@ -100,6 +100,11 @@ public class RoomExtrasTests
 		Host.Press("ChatComm", "openChatInput");
 		Host.Key("");											// empty: nothing goes out
 		Host.Run(1f, null, false);
+		Host.Press("ChatComm", "openChatInput");				// closes the panel the empty text left open
+		Host.Press("ChatComm", "openChatInput");
+		Host.Press("ChatComm", "openChatInput");				// closed before anything is typed: nothing goes out
+		Host.Key("too late");
+		Host.Run(1f, null, false);
 		seat.Send(PROTOCOL.SEND_ROOM_MESSAGE_REQ, "1t00hi there");
 		Assert.Equal("0t00hello table", NextChat(seat));
 		Assert.Equal("1t00hi there", NextChat(seat));
@@ -303,6 +308,18 @@ public class RoomExtrasTests
 		Assert.NotNull(seat.Next(PROTOCOL.WAIT_GAME_START, 15f));
 		Assert.False(win.gameObject.activeSelf);
 		Assert.NotNull(seat.Next(PROTOCOL.GAME_START));			// and a plain start the third time
+	}
+
+	[Fact]
+	public void R8_AJackpotOverTwoBillionCoinsIsShownInFull()
+	{
+		using var play = new Play();
+		play.Account("erin01", "Erin E");
+		PlayManager pm = Sit(play, "erin01");
+		CPacket won = CPacket.create((short)PROTOCOL.JACKPOT_WINNER);
+		won.push("[{\"pos\":" + pm.playerSeat + ",\"get_money\":3000000000,\"result_money\":3000100000,\"win\":true}]");
+		Host.Find("RoomCommunicator").SendMessage("on_recv", won);		// as the game server sends it
+		play.Until(() => pm.jackpotWin.winMoneyText.text == "3,000,000,000");
 	}
 
 	[Fact]

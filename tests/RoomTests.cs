@@ -36,6 +36,15 @@ public class RoomTests
 	}
 	static string RoomOf(Seat s) { s.Send(P.GET_ROOM_UID); return Wait(s, P.ROOM_UID_INFO).pop_string(); }
 
+	static string Logged(Action act)
+	{
+		var log = new System.Text.StringBuilder();
+		Action<string> output = Debug.Output;
+		Debug.Output = s => { log.AppendLine(s); output(s); };
+		try { act(); } finally { Debug.Output = output; }
+		return log.ToString();
+	}
+
 	static void Deal(Play play, params (string id, int a, int b)[] hands)
 	{
 		var game = play.Game;
@@ -216,6 +225,9 @@ public class RoomTests
 		DealerStarts(d);
 		Deal(play, (me, 24, 31), (dana, 64, 13));          // I have 5 of two suits, the dealer 7: a free choice
 		play.Until(() => Active("BettingView"));
+		CPacket gone = CPacket.create((short)P.USER_BATTING);
+		gone.push("10999"); gone.push(100);                  // a bet from someone no longer seated
+		Assert.DoesNotContain("Exception", Logged(() => Host.Find("RoomCommunicator").SendMessage("on_recv", gone)));
 		Assert.Equal(("100", "1,000"), (Pm.betView.minText.text, Pm.betView.maxText.text));
 		Host.Press("BettingView", "setBetMax");
 		Assert.Equal("1,000", Pm.betView.betText.text);

@@ -200,7 +200,10 @@ public class ShopTests
 				Assert.Equal("Facebook ID duplication", play.Message());
 				Assert.Equal("", a.FbId);
 				Environment.SetEnvironmentVariable("FB_USER_ID", "fb909");
+				var lobby = UnityEngine.Object.FindObjectOfType<Framework_Lobby>();
 				Host.Press("Panel_Lobby_UserInfo", "OnClickFBLogin");
+				play.Until(() => UnityEngine.Object.FindObjectOfType<Framework_Lobby>() != lobby);	// the answer takes me back to the lobby
+				Assert.Equal("fb909", USER.MyInfo.facebookId);		// read from that answer, before the lobby asks again
 				play.Until(() => a.FbId == "fb909" && USER.MyInfo.facebookId == "fb909" && Play.Shown("Panel_Lobby_Main"));
 				Assert.Equal(("Will W", "will09@example.org"), (USER.MyInfo.name, USER.MyInfo.email));
 			}

@@ -131,7 +131,7 @@ namespace CardDefine
             System.Random random = new System.Random();
             for (int i = 0; i < deck.Length; i++)
             {
-                int j = random.Next(0, deck.Length);
+                int j = random.Next(i, deck.Length);
                 int temp = deck[i];
                 deck[i] = deck[j];
                 deck[j] = temp;
@@ -379,7 +379,9 @@ namespace CardDefine
                 else if (p1Val < p2Val) { return 1; }
 
                 // 여기까지 왔으면 하이카드 겨루기.(합이 같으면 8 9가 9 12보다 낮다고 보고 하이카드겨루기. 7카드범위가 넘어갔으니까.)
-                return getHighest(p1.cards, true) > getHighest(p2.cards, true) ? -1 : 1;
+                int p1High = getHighest(p1.cards, true);
+                int p2High = getHighest(p2.cards, true);
+                return p1High > p2High ? -1 : (p1High < p2High ? 1 : 0);
 
             }
         }

@@ -9,7 +9,7 @@ namespace Server
 		public int WebPort = 8080;
 		public string Maintenance = null;   // null: check_up answers status 0
 		public int Version = 46;            // the client's UpdateManager.currentVersion
-		public bool Forced = false;         // forced_upgrade 0, which UpdateManager reads as a forced update (else 1)
+		public bool Forced = false;         // forced_upgrade 1, which UpdateManager reads as a forced update (else 0)
 		public string GameHost = "127.0.0.1";   // the address get_ip_info hands out for the game server
 
 		public static Settings Parse(string[] args)
@@ -57,7 +57,7 @@ namespace Server
 	public static class Program
 	{
 		const string Usage = "usage: Server [--web-port N] [--maintenance \"message\"] [--version N] [--forced] [--game-host ADDRESS]\n"
-			+ "  --forced: a newer --version must be installed (forced_upgrade 0); without it the game lets the player in";
+			+ "  --forced: a newer --version must be installed (forced_upgrade 1); without it the game lets the player in";
 
 		public static int Main(string[] args)
 		{

@@ -27,10 +27,10 @@ namespace SimpleJSON
 
 		public virtual int Count { get { return 0; } }
 
-		/// <summary>Text of a leaf; containers give their JSON text and ignore writes.</summary>
+		/// <summary>Text of a leaf; containers give "" and ignore writes.</summary>
 		public virtual string Value
 		{
-			get { return ToString(); }
+			get { return ""; }
 			set { }
 		}
 
