@@ -83,8 +83,8 @@ public class NetKeeper : MonoBehaviour {
 		if ( paused ) {
 			base.StopAllCoroutines ();
 			work = null;
-		} else if ( null == work ) {
-			StartWork ();
+		} else {
+			Start ();
 		}
 	}
 }
