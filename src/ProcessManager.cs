@@ -1391,8 +1391,7 @@ public class ProcessManager : MonoBehaviour
 		}
 		else
 		{
-			JSONNode node = JSON.Parse(result.text);
-			USER.MyInfo.Deserealize(node.ToString());
+			USER.MyInfo.Deserealize(result.text);
 			GameManager.Instance.ToLobby();
 		}
 	}
