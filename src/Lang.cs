@@ -238,17 +238,17 @@ public class Lang
 			
 			// Expects a root element named Table whose Message children carry key and value
 			// attributes; other elements are ignored.
-			XmlNodeList listOfPerson = xml.SelectNodes ("Table/Message");
+			XmlNodeList messageNodes = xml.SelectNodes ("Table/Message");
 			
-			for (int count = 0; count < listOfPerson.Count; count++)
+			for (int count = 0; count < messageNodes.Count; count++)
 			{
-				XmlNode person = listOfPerson.Item (count);				
-				XmlAttributeCollection personShip = person.Attributes;				
+				XmlNode messageNode = messageNodes.Item (count);				
+				XmlAttributeCollection attributes = messageNode.Attributes;				
 			
 				// A Message missing either attribute makes GetNamedItem return null and the Value
 				// access throw, stopping the load at that element.
-				string textKey = personShip.GetNamedItem ("key").Value;
-				string textMsg = personShip.GetNamedItem ("value").Value;
+				string textKey = attributes.GetNamedItem ("key").Value;
+				string textMsg = attributes.GetNamedItem ("value").Value;
 				
 				// Add throws on a repeated key, so a duplicate stops the load there instead of
 				// overwriting the first text.
@@ -267,8 +267,7 @@ public class Lang
 		string resource = string.Empty;
 		// A missing key logs an error and returns an empty string rather than null; a null key
 		// makes TryGetValue throw ArgumentNullException.
-		bool isSuccess = localizing.TryGetValue (key, out resource);
-		if(isSuccess){
+		if(localizing.TryGetValue (key, out resource)){
 			return resource;
 		}
 		
