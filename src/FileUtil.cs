@@ -33,12 +33,12 @@ public class FileUtil : ScriptableObject
 		if (File.Exists(path))
 		{
 			FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read);
-			StreamReader sw = new StreamReader(file);
+			StreamReader sr = new StreamReader(file);
 			
 			string returnStr = null;
-				returnStr = sw.ReadLine();	
+				returnStr = sr.ReadLine();	
 
-            sw.Close();
+            sr.Close();
             file.Close();
 	
             return returnStr;

@@ -23,8 +23,7 @@ public class debugview : MonoBehaviour
 	
     public void put(string content)
     {
-        string originTxt = debugtext.text;
-        string result = originTxt + content + "\n";
+        string result = debugtext.text + content + "\n";
         int length = result.Length;
         const int maxLength = 1500;
         // Keeps only the newest 1500 characters. For example, 1510 characters in total drops the
