@@ -58,13 +58,13 @@ public static class USER
             try
             {
                 JSONNode node = JSON.Parse(text);
-				this.accountId = (string)node["account_id"];
+				this.accountId = node["account_id"];
 				this.facebookId = node["fb_id"].ToString().Replace ("\"", string.Empty);
 				this.portraitURL = node["picture"].ToString().Replace ("=", "=").Replace ("&", "&").Replace ("\"", string.Empty);
 				Debug.Log("portraitURL : " + this.portraitURL );
-				this.name = ((string)node["name"]);
-				this.email = ((string)node["email"]);
-				this.phone = ((string)node["phone"]);
+				this.name = node["name"];
+				this.email = node["email"];
+				this.phone = node["phone"];
 				this.ip = node ["coin"].AsLong;
 				this.rp = node ["star"].AsInt;
 				this.ticket = node ["ticket"].AsInt;
