@@ -273,7 +273,7 @@ public class ProcessManager : MonoBehaviour
 		}
 		else
 		{
-			USER.MyInfo.Deserealize((string)result.text);
+			USER.MyInfo.Deserealize(result.text);
 			ReconnectionTimeCounter.timeLeft = 0.0f;
 			GameManager.Instance.ToLobby();
 		}
@@ -657,8 +657,8 @@ public class ProcessManager : MonoBehaviour
 					continue;
 				}
 
-				info.account_id = (string)child_node["friends_id"];
-				info.name = (string)child_node["name"];
+				info.account_id = child_node["friends_id"];
+				info.name = child_node["name"];
 				info.profile_url = child_node["picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
 				info.status = status;
 
@@ -680,7 +680,7 @@ public class ProcessManager : MonoBehaviour
 		node["search_flag"].AsInt = 0; //페이스북 : 1 , 게임 : 0
 
 		//이때 숫자에 따옴표를 빼지 않으면 json 파서가 숫자는 제대로 읽지 못함 ㅡㅡ;
-		string data = node.ToString().Replace("\"" + (int)0 + "\"", "0");
+		string data = node.ToString().Replace("\"" + 0 + "\"", "0");
 		Debug.Log(data);
 
 		byte[] jsonData = Encoding.UTF8.GetBytes(data);
@@ -717,8 +717,8 @@ public class ProcessManager : MonoBehaviour
 				JSONNode item = node[i];
 
 				infos[i] = new USER.FriendInfo();
-				infos[i].account_id = (string)item["account_id"];
-				infos[i].name = (string)item["name"];
+				infos[i].account_id = item["account_id"];
+				infos[i].name = item["name"];
 				infos[i].profile_url = item["picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
 			}
 
@@ -776,13 +776,13 @@ public class ProcessManager : MonoBehaviour
 				JSONNode item = node[i];
 
 				Post p = new Post(item["index_id"].AsInt);
-				p.name = (string)item["name"];
+				p.name = item["name"];
 				p.picture = item["picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
-				p.message = (string)item["message"];
-				p.item = (string)item["item"];
-				p.messageTime = (string)item["messagetime"];
+				p.message = item["message"];
+				p.item = item["item"];
+				p.messageTime = item["messagetime"];
 				p.check = item["check"].AsInt;
-				p.account_id = (string)item["from"];
+				p.account_id = item["from"];
 
 				posts.Add(p);
 			}
@@ -1327,16 +1327,16 @@ public class ProcessManager : MonoBehaviour
 				JSONNode item = node[i];
 
 				Gift g = new Gift(item["Index_id"].AsInt);
-				g.M_From = (string)item["M_From"];
-				g.M_To = (string)item["M_To"];
+				g.M_From = item["M_From"];
+				g.M_To = item["M_To"];
 
-				g.name = (string)item["Name"];
+				g.name = item["Name"];
 				g.picture = item["Picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
 
-				g.message = (string)item["Message"];
-				g.itemType = (string)item["ItemType"];
+				g.message = item["Message"];
+				g.itemType = item["ItemType"];
 				g.itemAmount = item["ItemAmount"].AsInt;
-				g.messageTime = (string)item["messagetime"];
+				g.messageTime = item["messagetime"];
 				g.status = item["Status"].AsInt;
 
 				if ((g.M_From.Equals(USER.MyInfo.accountId) && g.status == 2)
@@ -1508,17 +1508,17 @@ public class ProcessManager : MonoBehaviour
 				JSONNode item = node[i];
 
 				Gift g = new Gift(item["Index_id"].AsInt);
-				g.M_From = (string)item["M_From"];
-				g.M_To = (string)item["M_To"];
+				g.M_From = item["M_From"];
+				g.M_To = item["M_To"];
 
-				g.name = (string)item["Name"];
+				g.name = item["Name"];
 				g.picture = item["Picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
 
-				g.message = (string)item["Message"];
+				g.message = item["Message"];
 				if (g.message == null) g.message = string.Empty;
-				g.itemType = (string)item["ItemType"];
+				g.itemType = item["ItemType"];
 				g.itemAmount = item["ItemAmount"].AsInt;
-				g.messageTime = (string)item["messagetime"];
+				g.messageTime = item["messagetime"];
 				g.status = item["Status"].AsInt;
 
 				gifts.Add(g);
@@ -1676,12 +1676,12 @@ public class ProcessManager : MonoBehaviour
 		JSONNode node = new JSONClass();
 		node["account_id"] = USER.MyInfo.accountId;
 
-		JSONArray array = new JSONArray();
+		JSONArray eventList = new JSONArray();
 		JSONNode item = new JSONClass();
 		item["field"] = type;
 		item["value"] = value;
-		array.Add(item);
-		node["Event_List"] = array;
+		eventList.Add(item);
+		node["Event_List"] = eventList;
 
 		Debug.Log("ReqChangeUserInfo : " + node.ToString());
 		byte[] jsonData = Encoding.UTF8.GetBytes(node.ToString());
