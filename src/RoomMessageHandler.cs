@@ -47,15 +47,15 @@ public class RoomMessageHandler : MonoBehaviour
         short protocol_id = msg.pop_protocol_id();
 		PROTOCOL protocol = (PROTOCOL)protocol_id;
 
-		Debug.Log (string.Format("from server <<< - - - - - {0} : {1} ({2} time : {3})", ++returncounter, ((PROTOCOL)protocol).ToString (), protocol_id , Time.realtimeSinceStartup ));
+		Debug.Log (string.Format("from server <<< - - - - - {0} : {1} ({2} time : {3})", ++returncounter, protocol.ToString (), protocol_id , Time.realtimeSinceStartup ));
 
 		if(protocol!=PROTOCOL.SEND_ROOM_MESSAGE_REQ) {
 			if(debugview.view !=null)
-				debugview.view.put ("<<< --- recieve : [" + ((PROTOCOL) protocol ) + "]" );
+				debugview.view.put ("<<< --- recieve : [" + protocol + "]" );
 		}
 
 		if(protocol != PROTOCOL.GET_ROOM_INFO)
-			printServerState (string.Format ("({0}) {1}",returncounter, ((PROTOCOL)protocol).ToString ()));
+			printServerState (string.Format ("({0}) {1}",returncounter, protocol.ToString ()));
 
 		netKeeper.OnKeepPacket ();
 
@@ -150,32 +150,32 @@ public class RoomMessageHandler : MonoBehaviour
 			break;
 		case PROTOCOL.ROOM_UID_INFO:
 			
-			string serial1 = msg.pop_string ();
-			Debug.Log("room info (invite info):" + serial1);
+			string roomSerial = msg.pop_string ();
+			Debug.Log("room info (invite info):" + roomSerial);
 
-            playManager.roomSerial = serial1;
+            playManager.roomSerial = roomSerial;
 			playManager.roomSerialSafe = true;
 			break;
 		case PROTOCOL.GET_ROOM_INFO:
 			
-			string serial2 = msg.pop_string ();
-			Debug.Log("room info (normal):" + serial2);
+			string roomInfo = msg.pop_string ();
+			Debug.Log("room info (normal):" + roomInfo);
 
-            playManager.setRoomInfo(serial2);
+            playManager.setRoomInfo(roomInfo);
 			break;
 		case PROTOCOL.ENTER_NEW_USER_INFO:
 			
-			string serial3 = msg.pop_string ();
-			Debug.Log("room info (new user):" + serial3);
+			string newUserInfo = msg.pop_string ();
+			Debug.Log("room info (new user):" + newUserInfo);
 
-            playManager.OnEnterNewUser(serial3);
+            playManager.OnEnterNewUser(newUserInfo);
 			break;
 		case PROTOCOL.EXIT_USER_INFO:
 			
-			string serial4 = msg.pop_string ();
-			Debug.Log("room info (exit user):" + serial4);
+			string exitUserInfo = msg.pop_string ();
+			Debug.Log("room info (exit user):" + exitUserInfo);
 
-            playManager.OnExitUser(serial4);
+            playManager.OnExitUser(exitUserInfo);
 			break;
 
 		case PROTOCOL.WAIT_GAME_START:
@@ -191,9 +191,9 @@ public class RoomMessageHandler : MonoBehaviour
             playManager.OnStartingNewRound();
 
 			Debug.Log("****\t\t\t룸 정보 다시 설정함.");
-			string serial5 = msg.pop_string ();
+			string newRoundRoomInfo = msg.pop_string ();
 
-			playManager.setRoomInfo(serial5);
+			playManager.setRoomInfo(newRoundRoomInfo);
 
 			break;
 		case PROTOCOL.WAIT_NEXT_GAME:
@@ -244,9 +244,9 @@ public class RoomMessageHandler : MonoBehaviour
 			break;
 		case PROTOCOL.FIRST_CARD:
 			
-			string SDin1FirstCard = msg.pop_string ();
-			int NDin1FirstCard = msg.pop_int32 ();
-			playManager.cardSent (0, SDin1FirstCard, NDin1FirstCard);
+			string firstCardShape = msg.pop_string ();
+			int firstCardNumber = msg.pop_int32 ();
+			playManager.cardSent (0, firstCardShape, firstCardNumber);
 			break;
 		case PROTOCOL.FIRST_CARD_DONE:
 			
@@ -260,9 +260,9 @@ public class RoomMessageHandler : MonoBehaviour
 			break;
 		case PROTOCOL.SECOND_CARD:
 			
-			string SDin2SecondCard = msg.pop_string ();
-			int NDin2SecondCard = msg.pop_int32 ();
-			playManager.cardSent (1, SDin2SecondCard, NDin2SecondCard);
+			string secondCardShape = msg.pop_string ();
+			int secondCardNumber = msg.pop_int32 ();
+			playManager.cardSent (1, secondCardShape, secondCardNumber);
 			break;
 		case PROTOCOL.SECOND_CARD_DONE:
 			
@@ -274,9 +274,9 @@ public class RoomMessageHandler : MonoBehaviour
 			break;
 		case PROTOCOL.THIRD_CARD:
 			
-			string SDin3ThirdCard = msg.pop_string ();
-			int NDin3ThirdCard = msg.pop_int32 ();
-			playManager.cardSent (2, SDin3ThirdCard, NDin3ThirdCard);
+			string thirdCardShape = msg.pop_string ();
+			int thirdCardNumber = msg.pop_int32 ();
+			playManager.cardSent (2, thirdCardShape, thirdCardNumber);
 			break;
 		case PROTOCOL.CALL_THIRD_CARD:
 			
@@ -336,7 +336,7 @@ public class RoomMessageHandler : MonoBehaviour
 			break;
 		case PROTOCOL.JACKPOT_REFUSE:
 
-			playManager.JackpotEnd(1.0f);
+			playManager.JackpotEnd(CommOptions.ServerDefine.DelayTime_JackpotEnd);
 			break;
 		case PROTOCOL.JACKPOT_WINNER:
 
@@ -357,7 +357,7 @@ public class RoomMessageHandler : MonoBehaviour
 		case PROTOCOL.CANCEL_EXIT_ROOM:
 			break;
 		case PROTOCOL.EXIT_ROOM_SUCCESS:
-			playManager.ExitToLobby (true, 5.0f);
+			playManager.ExitToLobby (true, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Short);
 			break;
         default:
 
