@@ -138,12 +138,12 @@ public class PlayManager : MonoBehaviour {
 		if (dealerSeat == playerSeat)
 			return 0;
 
-		int numerator = dealerSeat;
+		int fromSeat = dealerSeat;
 		int currentSeat = dealerSeat;
 
 		for (int i = 0; i < playingUserCount; i++) {
-			numerator = currentSeat;
-			PlayerActor nextone = playerNextOf(numerator);
+			fromSeat = currentSeat;
+			PlayerActor nextone = playerNextOf(fromSeat);
 			if (nextone != null)
 				currentSeat = nextone.seatIndex;
 
@@ -165,7 +165,7 @@ public class PlayManager : MonoBehaviour {
 
 	public void reserveExit() {
 		if (connector.activeInHierarchy || !playerMe.imPlaying  || playingUserCount == 1) {
-			ExitToLobby(true, 10f);
+			ExitToLobby(true, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 			return;
 		}
 		roomComm.sendExit();
@@ -277,9 +277,9 @@ public class PlayManager : MonoBehaviour {
 		popup1.setTitle (Lang.Instance.getValue ("NetworkError"));
 		popup1.setContent (Lang.Instance.getValue ("Disconnected"));
 		popup1.On(() => {
-			ExitToLobby (false, 10f);
+			ExitToLobby (false, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 		}, () => {
-			ExitToLobby (false, 10f);
+			ExitToLobby (false, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 		});
 	}
 
@@ -299,7 +299,7 @@ public class PlayManager : MonoBehaviour {
 	}
 
 	public void ExitNow(){
-		ExitToLobby (true, 10f);
+		ExitToLobby (true, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 	}
 
 	public void setWaiting(bool waiting) {
@@ -539,7 +539,7 @@ public class PlayManager : MonoBehaviour {
 
 		setBetMinMax ();
 
-		int time = 10;
+		int time = CommOptions.ServerDefine.WaitTime_Betting;
 		foreach (PlayerActor p in players) {
 			if (p.imPlaying) {
 				p.startBettingWait (time);
@@ -847,7 +847,7 @@ public class PlayManager : MonoBehaviour {
 		};
 
 
-		choiceView.On (8, () => {
+		choiceView.On (CommOptions.ServerDefine.WaitTime_PlayerChoice, () => {
 				if (debugview.view != null) {
 					debugview.view.put ("초이스 카운트다운 끝. 카드펼침.");
 				}
@@ -1368,14 +1368,14 @@ public class PlayManager : MonoBehaviour {
 		}
 
 		if (playerMe.dealer) { // 잡힌사람 승패가지고 내가 딜러이면
-			int uncatchable = 0;
+			int catchableCount = 0;
 
 			foreach (PlayerActor p in players) {
 				if (p.catchable)
-					uncatchable++;
+					catchableCount++;
 			}
 
-			if(uncatchable == 0) {
+			if(catchableCount == 0) {
 				dealerChoiceCheck();
 			} else {
 				Invoke ("openDealerChoice", 2.5f);
@@ -1454,7 +1454,7 @@ public class PlayManager : MonoBehaviour {
 		}
 		roomComm.Send (LormeTec.PROTOCOL.DEALER_RESULT_DONE);
 		if (exitReserved) {
-			ExitToLobby(true, 5f);
+			ExitToLobby(true, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Short);
 		}
 	}
 
@@ -1463,9 +1463,9 @@ public class PlayManager : MonoBehaviour {
 		popup1.setTitle ("Game Over");
 		popup1.setContent ("You lost all money");
 		popup1.On (() => {
-			ExitToLobby(false, 10f);
+			ExitToLobby(false, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 		}, () => {
-			ExitToLobby(false, 10f);
+			ExitToLobby(false, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 		});
 	}
 
@@ -1477,20 +1477,20 @@ public class PlayManager : MonoBehaviour {
 		return false;
 	}
 
-	public void onJackpotWinner(string r) {
-		string str = "{\"data\":" + r + "}";
-		Debug.Log ("jackpot !!!!!!!!!!!!!!!! " + str);
-		Dictionary<string, object> jackpotDic = Json.Deserialize (str) as Dictionary<string, object>;
+	public void onJackpotWinner(string jackpotWinData) {
+		string jackpotJson = "{\"data\":" + jackpotWinData + "}";
+		Debug.Log ("jackpot !!!!!!!!!!!!!!!! " + jackpotJson);
+		Dictionary<string, object> jackpotDic = Json.Deserialize (jackpotJson) as Dictionary<string, object>;
 		List<object> jackpotList = jackpotDic ["data"] as List<object>;
 		foreach (var jack in jackpotList) {
 			Dictionary<string, object> pjdic = jack as Dictionary<string, object>;
 			int pos = (int)(long)pjdic ["pos"];
-			long get = (long)pjdic ["get_money"];
+			long getMoney = (long)pjdic ["get_money"];
 			long result = (long)pjdic ["result_money"];
 			bool win = (bool)pjdic ["win"];
 			if (win) {
 				PlayerActor winner = players [MappedIndex(pos)];
-				jackpotWin.setValues (winner.playerName, winner.getProfileImage (), get);
+				jackpotWin.setValues (winner.playerName, winner.getProfileImage (), getMoney);
 			}
 		}
 		jackpotWin.startShow( () => {
@@ -1528,7 +1528,7 @@ public class PlayManager : MonoBehaviour {
 	public  void OnApplicationPause(bool paused) {
 		if (paused) {
 			// home 버튼
-			ExitToLobby(true, 10f);
+			ExitToLobby(true, CommOptions.ServerDefine.WaitTime_ReconnectionBlock_Long);
 		}
 		else
 		{
