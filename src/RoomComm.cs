@@ -122,7 +122,7 @@ public class RoomComm : MonoBehaviour
     }
 
     public void sendNextGame ( ) {
-        Send ( ( LormeTec.PROTOCOL ) LormeTec.PROTOCOL.START_NEXT_GAME );
+        Send ( LormeTec.PROTOCOL.START_NEXT_GAME );
     }
 
     public void sendUserMessage ( string chat )
