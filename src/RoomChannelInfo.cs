@@ -59,7 +59,7 @@ public class RoomChannelInfo : MonoBehaviour {
 			{
 				ChannelInfo info = new ChannelInfo ();
 				info.idx = node["idx"].AsInt;
-				info.ip = (string)node["ip"];
+				info.ip = node["ip"];
 				info.port = node["port"].AsInt;
 				info.user_count = node["user_num"].AsInt;
 				info.table_bet = node["table_batt"].AsInt;
