@@ -92,7 +92,7 @@ public class PingMark : MonoBehaviour
                 }
                 else
                 {
-                    setPingState(1);
+                    setPingState(STATE_BAD);
                 }
 
 
