@@ -90,7 +90,7 @@ namespace CommOptions
 		public const int WaitTime_Betting		= 10;
 		public const int WaitTime_PlayerChoice	= 8;
 		public const int WaitTime_DealerChoiceBase	= 8;
-		public static int WaitTime_DealerChoice ( int playingUsers ) { return 8; }
+		public static int WaitTime_DealerChoice ( int playingUsers ) { return WaitTime_DealerChoiceBase; }
 		public const int WaitTime_CardConfirm	= 10;
 		public static int WaitTime_DealerChoiceOther( int playingUsers ) { return 16; }
 		public static int WaitTime_PlayerChoiceOther { get { return 18; } }
