@@ -47,7 +47,7 @@ public class ConnectHelper : MonoBehaviour {
 
 	}
 
-	void d ( string text )
+	void showStatus ( string text )
 	{
 		GameObject obj = GameObject.Find ( "ServerStatusView" );
 		if ( null != obj )
@@ -106,11 +106,11 @@ public class ConnectHelper : MonoBehaviour {
 		if ( CommOptions.ServerDefine.Port == 0 )
 			CommOptions.ServerDefine.setPort ( 0 );
 
-		d( "Connecting to server..." + CommOptions.ServerDefine.Port );
+		showStatus( "Connecting to server..." + CommOptions.ServerDefine.Port );
 		connect();
 		yield return new WaitUntil (()=>roomComm.netManager.is_connected());
 
-		d( "Entering room...");
+		showStatus( "Entering room...");
 		yield return new WaitForSeconds (CommOptions.ServerDefine.WaitTime_ConnectDelay);
 
 		string userid = USER.MyInfo.accountId.Replace ( "\"", string.Empty );
@@ -140,7 +140,7 @@ public class ConnectHelper : MonoBehaviour {
 		roomComm.sendInit ( userid, name, nick, coinhave );
         yield return new WaitUntil(() => roomComm.msgHandler.userInitialized);
 
-        d( "Entering room...");
+        showStatus( "Entering room...");
 		onConnectSuccess();
 
 		switch ( CommOptions.ServerDefine.connectionMode )
