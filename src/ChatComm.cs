@@ -30,10 +30,10 @@ public class ChatComm : MonoBehaviour {
 		chatInput.outChat ( chat );
 	}
 
-	public void sendEmoticon ( int num )
+	public void sendEmoticon ( int emoticonNumber )
 	{
-		num += 10;
-		string sendingtext = playManager.playerSeat + "e" + num;
+		emoticonNumber += 10;
+		string sendingtext = playManager.playerSeat + "e" + emoticonNumber;
 		roomComm.sendUserMessage ( sendingtext);
 	}
 }
