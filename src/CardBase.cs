@@ -113,7 +113,7 @@ public class CardBase : MonoBehaviour {
 
     public Card getNewCard(Transform parentDeck, Number v, Shape s, float scale = 1.0f)
     {        
-        GameObject newCard = GameObject.Instantiate(emptyCard) as GameObject;
+        GameObject newCard = GameObject.Instantiate(emptyCard);
         newCard.transform.SetParent(parentDeck, false);            
         newCard.transform.localPosition = Vector3.zero;
         newCard.transform.localScale = new Vector3(scale, scale, 1.0f);

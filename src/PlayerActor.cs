@@ -236,11 +236,11 @@ public class PlayerActor : MonoBehaviour
 
 		if (SoundOn)
 		{
-			GameObject GO = GameObject.Find("SEPlayer");
+			GameObject sePlayer = GameObject.Find("SEPlayer");
 
-			if (GO != null)
+			if (sePlayer != null)
 			{
-				GO.GetComponent<SEPlayer>().play(9);
+				sePlayer.GetComponent<SEPlayer>().play(9);
 			}
 		}
 	}
@@ -595,24 +595,24 @@ public class PlayerActor : MonoBehaviour
 	
 	public void ShowWinMoney(string toOut, Color color)
 	{
-		GameObject tolook = (GameObject)GameObject.Instantiate(this.WinMoneyView);
+		GameObject moneyLabel = GameObject.Instantiate(this.WinMoneyView);
 		
-		tolook.transform.SetParent(this.transform);
-		tolook.transform.localPosition = this.allMoneyView.transform.localPosition;
-		tolook.GetComponent<Text>().color = color;
-		tolook.GetComponent<Text>().text = toOut;
-		tolook.GetComponent<Animator>().SetTrigger("Go");
+		moneyLabel.transform.SetParent(this.transform);
+		moneyLabel.transform.localPosition = this.allMoneyView.transform.localPosition;
+		moneyLabel.GetComponent<Text>().color = color;
+		moneyLabel.GetComponent<Text>().text = toOut;
+		moneyLabel.GetComponent<Animator>().SetTrigger("Go");
 
 		winMoneyDoneAction();
 	}
 	
 	private void winMoneyDoneAction()
 	{
-		GameObject GO = GameObject.Find("SEPlayer");
+		GameObject sePlayer = GameObject.Find("SEPlayer");
 		
-		if (GO != null)
+		if (sePlayer != null)
 		{
-			GO.GetComponent<SEPlayer>().play(9);
+			sePlayer.GetComponent<SEPlayer>().play(9);
 		}
 		
 	}
