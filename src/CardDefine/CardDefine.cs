@@ -48,8 +48,7 @@ namespace CardDefine
         /// <returns></returns>
         public static CardInt get(int intNum)
         {
-            CardInt ret = new CardInt(intNum);
-            return ret;
+            return new CardInt(intNum);
         }
 
         /// <summary>
@@ -141,20 +140,20 @@ namespace CardDefine
         public static int getHighest(int[] FromHand, bool aceIsHigh)
         {
             // 하이카드 겨루기. 
-            int[] l = new int[FromHand.Length];
+            int[] hand = new int[FromHand.Length];
             for (int j = 0; j < FromHand.Length; j++)
             {
-                l[j] = FromHand[j];
+                hand[j] = FromHand[j];
             }         
 			
             int high = 0;
-            for (int i = 0; i < l.Length; i++)
+            for (int i = 0; i < hand.Length; i++)
             {
                 if (aceIsHigh)
                 {
-                    if (l[i] > 0 && l[i] < 15) { l[i] += 200; }
+                    if (hand[i] > 0 && hand[i] < 15) { hand[i] += 200; }
                 }
-                if (l[i] > high) { high = l[i]; }
+                if (hand[i] > high) { high = hand[i]; }
             }
             return high;
         }
