@@ -24,8 +24,7 @@ public class ChatInputTaker : MonoBehaviour
 			return;
 		}
 		
-		int size = getHeight();
-		keyboardsize = (int)(size * 1.3f / canvas.scaleFactor);
+		keyboardsize = (int)(getHeight() * 1.3f / canvas.scaleFactor);
 		
 		setPanelSize();
 		

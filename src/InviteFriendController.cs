@@ -26,8 +26,7 @@ public class InviteFriendController : MonoBehaviour
     public void MakeList()
     {
         int enableSeats = 0;
-        var mplayers = playManager.players;
-        foreach (var p in mplayers)
+        foreach (var p in playManager.players)
         {
             if (p.emptySeat) enableSeats++;
         }
@@ -37,8 +36,7 @@ public class InviteFriendController : MonoBehaviour
             return;
         }
 
-        string id = playManager.playerMeId;
-        dbComm.getFriendList(id, BuildList, onFail);
+        dbComm.getFriendList(playManager.playerMeId, BuildList, onFail);
     }
 
     public void onFail()

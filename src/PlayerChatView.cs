@@ -35,8 +35,8 @@ public class PlayerChatView : MonoBehaviour {
 				timer = timerToGo;
 				go = false;
 			}
-			float delta = Helper.Easer.linear (timer, 1, -1, timerToGo);
-			setAlpha (delta);
+			float alpha = Helper.Easer.linear (timer, 1, -1, timerToGo);
+			setAlpha (alpha);
 
 			yield return new WaitForEndOfFrame ();
 		}
