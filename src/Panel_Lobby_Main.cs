@@ -6,7 +6,7 @@ using UnityEngine.Events;
 public class Panel_Lobby_Main : UI_Panel 
 {
     const int AdsMoney = 100000;
-    const int m_minTimeLimit = 100;
+    const int PrivateRoomMinCoin = 100;
 
     public UI_ListItem_LevelInfo[] levelItem;
 
@@ -120,10 +120,10 @@ public class Panel_Lobby_Main : UI_Panel
         m_textStar.text = UTIL.GetNumberString(USER.MyInfo.rp);
         m_textJackpot.text = string.Format("{0:N0}", GameManager.Instance.GetFrameworkLobby().animJackpot);
 
-        int[] arr = GameManager.Instance.GetFrameworkLobby().userCount;
-        for(int i = 0; i < arr.Length; i++)
+        int[] userCount = GameManager.Instance.GetFrameworkLobby().userCount;
+        for(int i = 0; i < userCount.Length; i++)
         {
-            levelItem[i].setUserCount(arr[i]);
+            levelItem[i].setUserCount(userCount[i]);
         }
     }
 
@@ -188,7 +188,7 @@ public class Panel_Lobby_Main : UI_Panel
 
     public void OnClickPrivate()
     {
-        if (USER.MyInfo.ip < m_minTimeLimit)
+        if (USER.MyInfo.ip < PrivateRoomMinCoin)
         {
             UIManager.Instance.MessageBox(Lang.Instance.getValue("NotEnoughCoins"));
             return;
