@@ -121,8 +121,8 @@ public class Panel_Lobby_Shop : UI_Panel
             _entry.transform.SetParent(m_ticketContainer);
             _entry.transform.localScale = Vector2.one;
 
-            var _coinEntry = _entry.GetComponent<UI_ListItem_ShopTicket>();
-            _coinEntry.Bind(
+            var _ticketEntry = _entry.GetComponent<UI_ListItem_ShopTicket>();
+            _ticketEntry.Bind(
                 node["idx"],
                 node["product_name"],
                 node["product_amount"].AsInt,
