@@ -45,7 +45,7 @@ public class Panel_Lobby_Setting : UI_Panel
 
     void Start()
     {
-        m_version.text = "V. " + 46.ToString();
+        m_version.text = "V. " + UpdateManager.currentVersion.ToString();
     }
 
     // Update is called once per frame
