@@ -24,7 +24,7 @@ public class Framework_Lobby : MonoBehaviour
 
 	public long jackpot;					// 서버 잭팟
 	public long animJackpot;				// 화면에 보이는 잭팟
-	public int[] userCount = new int[6];	// 레벨별 접속자 수
+	public int[] userCount = new int[USER.UserLevel.levelSize];	// 레벨별 접속자 수
 
 	private PanelMode m_panelMode = PanelMode.Main;
 	private PanelMode m_pastMode = PanelMode.Main;
