@@ -59,9 +59,7 @@ public class Panel_Title_Main : UI_Panel
     #region UI_Panel Override Method
     void Bind()
     {
-        string id = PlayerPrefs.GetString(PREF.LastLoginId, string.Empty);
-
-        m_inputID.text = id;
+        m_inputID.text = PlayerPrefs.GetString(PREF.LastLoginId, string.Empty);
         m_inputPassword.text = string.Empty;
     }
 
