@@ -53,7 +53,7 @@ public class Popup_Invite : MonoBehaviour
             if (soundSource != null)
             {
                 SEPlayer SE = soundSource.GetComponent<SEPlayer>();
-                SE.play(5);
+                SE.play(SEPlayer.SE_LIST.INVITE);
             }
             CommOptions.ServerDefine.connectionMode = CommOptions.ConnectionMode.InvitePublic;
             CommOptions.ServerDefine.setAddressToDefault();

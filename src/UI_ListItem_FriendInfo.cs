@@ -30,7 +30,7 @@ public class UI_ListItem_FriendInfo : UI_Panel
 
 		ImageManager.Instance.GetImageOfURL(m_friendInfo.profile_url, ReceiveProfile);
 
-		if (info.status == 3)
+		if (info.status == (int)USER.FriendStatus.ACCEPT_ASK)
 		{
 			m_profile.color = new Color(m_profile.color.r, m_profile.color.g, m_profile.color.b, 0.5f);
 			m_name.color = new Color(m_name.color.r, m_name.color.g, m_name.color.b, 0.5f);
@@ -90,7 +90,7 @@ public class UI_ListItem_FriendInfo : UI_Panel
 			return;
 		}
 
-		if (friendStatus == 3) {
+		if (friendStatus == (int)USER.FriendStatus.ACCEPT_ASK) {
 			friendStatus = 0;
 		}
 

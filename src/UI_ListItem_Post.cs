@@ -30,7 +30,7 @@ public class UI_ListItem_Post : MonoBehaviour {
 
 		ImageManager.Instance.GetImageOfURL(m_post.picture, ReceiveProfile);
 
-		if (post.check == 0) {
+		if (post.check == (int)USER.PostCheck.NO) {
 			m_new.gameObject.SetActive(true);
 		} else {
 			m_new.gameObject.SetActive(false);
