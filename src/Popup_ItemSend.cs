@@ -50,11 +50,11 @@ public class Popup_ItemSend : MonoBehaviour
             UIManager.Instance.MessageBox(Lang.Instance.getValue("InputCoin"));
             return;
         }
-        long num = long.Parse(m_amount.text);
+        long amount = long.Parse(m_amount.text);
 
-        if (num <= 0) { return; }
+        if (amount <= 0) { return; }
 
-        if (num > USER.MyInfo.ip * LIMIT)
+        if (amount > USER.MyInfo.ip * LIMIT)
         {
             UIManager.Instance.MessageBox(Lang.Instance.getValue("NotEnoughCoins30"));
             return;

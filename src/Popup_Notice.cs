@@ -90,11 +90,11 @@ public class Popup_Notice : MonoBehaviour
             noticeSkipButton.isOn = false;
 
             // 공지사항 이미지 받아오기.
-            ImageManager.Instance.GetImageOfURL(noti.image_url, delegate (Sprite t)
+            ImageManager.Instance.GetImageOfURL(noti.image_url, delegate (Sprite sprite)
             {
                 // Stops here if this popup's Image was destroyed before the download finished.
                 if (noticeImage == null) return;
-                noticeImage.sprite = t;
+                noticeImage.sprite = sprite;
                 noticeImage.color = Color.white;
                 loadingText.SetActive(false);
             });
