@@ -93,9 +93,7 @@ public sealed class EaseAction
     public static float GetValue(float start, float end, float time, float duration, EasingType type)
     {
         float dif = (end - start);
-        float x = GetCurrent(start, dif, time, duration, type);
-
-        return x;
+        return GetCurrent(start, dif, time, duration, type);
     }
 
     private static float GetCurrent(float start, float dif, float time, float duration, EasingType type)
@@ -303,9 +301,9 @@ public sealed class EaseAction
         {
             // With time rescaled to 0..2, the first branch is a cosine quarter wave easing in to half
             // the change, and the second a sine quarter wave easing out from there to start + end.
-            return -end / 2f * (Mathf.Cos(3.14159274f * time / 2f) - 1f) + start;
+            return -end / 2f * (Mathf.Cos(Mathf.PI * time / 2f) - 1f) + start;
         }
-        return end / 2f * Mathf.Sin(3.14159274f * (time - 1f) / 2f) + end / 2f + start;
+        return end / 2f * Mathf.Sin(Mathf.PI * (time - 1f) / 2f) + end / 2f + start;
     }
 
     public static float SineOutIn(float start, float end, float time, float duration)
@@ -414,7 +412,7 @@ public sealed class EaseAction
 
     public static float ElasticOut(float start, float end, float time, float duration)
     {
-        // Time is normalised; d is an oscillation period of 30% of the duration and num2 a quarter
+        // Time is normalised; period is the oscillation period, 30% of the duration, and phaseShift a quarter
         // of it used as a phase offset, while time * duration turns the normalised time back into
         // elapsed time inside the sine, and 6.28318548 is 2 pi. At time 0 the sine is -1, giving
         // exactly start; the 2 to the power -10t factor then shrinks the swing so the value
@@ -424,9 +422,9 @@ public sealed class EaseAction
         {
             return start + end;
         }
-        float d = duration * 0.3f;
-        float num2 = d / 4f;
-        return (end * Mathf.Pow(2f, -10f * time) * Mathf.Sin((time * duration - num2) * 6.28318548f / d) + end + start);
+        float period = duration * 0.3f;
+        float phaseShift = period / 4f;
+        return (end * Mathf.Pow(2f, -10f * time) * Mathf.Sin((time * duration - phaseShift) * 6.28318548f / period) + end + start);
     }
 
     public static float ElasticIn(float start, float end, float time, float duration)
@@ -435,12 +433,12 @@ public sealed class EaseAction
         {
             return start + end;
         }
-        float d = duration * 0.3f;
-        float num2 = d / 4f;
+        float period = duration * 0.3f;
+        float phaseShift = period / 4f;
         // Time is shifted by -1 inside the power call before the sine reads it, so the sine sees
         // the shifted value; growth by 2 to the power 10(t - 1) makes the swing largest near the
         // end.
-        return -(end * Mathf.Pow(2f, 10f * (time = time - 1f)) * Mathf.Sin((time * duration - num2) * 6.28318548f / d)) + start;
+        return -(end * Mathf.Pow(2f, 10f * (time = time - 1f)) * Mathf.Sin((time * duration - phaseShift) * 6.28318548f / period)) + start;
     }
 
     public static float ElasticInOut(float start, float end, float time, float duration)
@@ -452,13 +450,13 @@ public sealed class EaseAction
         {
             return (start + end);
         }
-        float d = duration * 0.45000002f;
-        float num2 = d / 4f;
+        float period = duration * 0.45000002f;
+        float phaseShift = period / 4f;
         if (time < 1f)
         {
-            return -0.5f * (end * Mathf.Pow(2f, 10f * (time = time - 1f)) * Mathf.Sin(((time * duration) - num2) * 6.28318548f / d)) + start;
+            return -0.5f * (end * Mathf.Pow(2f, 10f * (time = time - 1f)) * Mathf.Sin(((time * duration) - phaseShift) * 6.28318548f / period)) + start;
         }
-        return end * Mathf.Pow(2f, -10f * (time -= 1f)) * Mathf.Sin(((time * duration) - num2) * 6.28318548f / d) * 0.5f + end + start;
+        return end * Mathf.Pow(2f, -10f * (time -= 1f)) * Mathf.Sin(((time * duration) - phaseShift) * 6.28318548f / period) * 0.5f + end + start;
     }
 
     public static float ElasticOutIn(float start, float end, float time, float duration)
@@ -539,15 +537,15 @@ public sealed class EaseAction
 
     public static float BackInOut(float start, float end, float time, float duration)
     {
-        // num is a local, so each call starts from 1.70158 and the single branch taken scales it
-        // once by 1.525, to about 2.595; inside the expression the *= runs before the trailing num
+        // overshoot is a local, so each call starts from 1.70158 and the single branch taken scales it
+        // once by 1.525, to about 2.595; inside the expression the *= runs before the trailing overshoot
         // is read, so both uses see the scaled value.
-        float num = 1.70158f;
+        float overshoot = 1.70158f;
         if ((time = time / (duration / 2f)) < 1f)
         {
-            return end / 2f * (time * time * (((num *= 1.525f) + 1f) * time - num)) + start;
+            return end / 2f * (time * time * (((overshoot *= 1.525f) + 1f) * time - overshoot)) + start;
         }
-        return end / 2f * ((time -= 2f) * time * (((num *= 1.525f) + 1f) * time + num) + 2f) + start;
+        return end / 2f * ((time -= 2f) * time * (((overshoot *= 1.525f) + 1f) * time + overshoot) + 2f) + start;
     }
 
     public static float BackOutIn(float start, float end, float time, float duration)
