@@ -40,10 +40,10 @@ public class UI_ShineEffect : MonoBehaviour
 
         rotation = Helper.Easer.linear(timeCounter, 0f, rotationAmount, timeLength);
 
-        float temp = Mathf.Lerp(0f, scaleAmount * 2f, timeCounter / timeLength);
-        // temp runs from 0 to twice scaleAmount and PingPong folds it back. For example, with
+        float scalePingPong = Mathf.Lerp(0f, scaleAmount * 2f, timeCounter / timeLength);
+        // scalePingPong runs from 0 to twice scaleAmount and PingPong folds it back. For example, with
         // scaleAmount 1.5 the scale is 1.5 at half time and 0.75 at three quarters.
-        scale = Mathf.PingPong(temp, scaleAmount);
+        scale = Mathf.PingPong(scalePingPong, scaleAmount);
         
         transform.localEulerAngles = new Vector3(0f, 0f, rotation);
         transform.localScale = new Vector3(scale, scale, 1f);

@@ -44,11 +44,11 @@ public class UI_TextScroll : MonoBehaviour
     {
         // The width is measured with an IMGUI GUIStyle using the same font, style and size as the
         // Text.
-        GUIStyle ext = new GUIStyle();
-        ext.font = text.font;
-        ext.fontStyle = text.fontStyle;
-        ext.fontSize = text.fontSize;
-        return ext.CalcSize(new GUIContent(text.text)).x;
+        GUIStyle style = new GUIStyle();
+        style.font = text.font;
+        style.fontStyle = text.fontStyle;
+        style.fontSize = text.fontSize;
+        return style.CalcSize(new GUIContent(text.text)).x;
     }
 
     public void SetText(string str)
