@@ -659,7 +659,7 @@ public class ProcessManager : MonoBehaviour
 
 				info.account_id = child_node["friends_id"];
 				info.name = child_node["name"];
-				info.profile_url = child_node["picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
+				info.profile_url = child_node["picture"].ToString().Replace("\"", string.Empty);
 				info.status = status;
 
 				UIManager.Instance.GetPanel<Panel_Lobby_FriendsList>().AddFriend(info);
@@ -719,7 +719,7 @@ public class ProcessManager : MonoBehaviour
 				infos[i] = new USER.FriendInfo();
 				infos[i].account_id = item["account_id"];
 				infos[i].name = item["name"];
-				infos[i].profile_url = item["picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
+				infos[i].profile_url = item["picture"].ToString().Replace("\"", string.Empty);
 			}
 
 			UIManager.Instance.FindFriendList(infos);
@@ -777,7 +777,7 @@ public class ProcessManager : MonoBehaviour
 
 				Post p = new Post(item["index_id"].AsInt);
 				p.name = item["name"];
-				p.picture = item["picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
+				p.picture = item["picture"].ToString().Replace("\"", string.Empty);
 				p.message = item["message"];
 				p.item = item["item"];
 				p.messageTime = item["messagetime"];
@@ -1331,7 +1331,7 @@ public class ProcessManager : MonoBehaviour
 				g.M_To = item["M_To"];
 
 				g.name = item["Name"];
-				g.picture = item["Picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
+				g.picture = item["Picture"].ToString().Replace("\"", string.Empty);
 
 				g.message = item["Message"];
 				g.itemType = item["ItemType"];
@@ -1512,7 +1512,7 @@ public class ProcessManager : MonoBehaviour
 				g.M_To = item["M_To"];
 
 				g.name = item["Name"];
-				g.picture = item["Picture"].ToString().Replace("=", "=").Replace("&", "&").Replace("\"", string.Empty);
+				g.picture = item["Picture"].ToString().Replace("\"", string.Empty);
 
 				g.message = item["Message"];
 				if (g.message == null) g.message = string.Empty;

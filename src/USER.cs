@@ -60,7 +60,7 @@ public static class USER
                 JSONNode node = JSON.Parse(text);
 				this.accountId = node["account_id"];
 				this.facebookId = node["fb_id"].ToString().Replace ("\"", string.Empty);
-				this.portraitURL = node["picture"].ToString().Replace ("=", "=").Replace ("&", "&").Replace ("\"", string.Empty);
+				this.portraitURL = node["picture"].ToString().Replace ("\"", string.Empty);
 				Debug.Log("portraitURL : " + this.portraitURL );
 				this.name = node["name"];
 				this.email = node["email"];
